@@ -1,0 +1,8 @@
+namespace BlitzCards.Data
+{
+    public enum CardStyle
+    {
+        General = 0,
+        Vocabulary = 1
+    }
+}

@@ -1,0 +1,7 @@
+using BlitzCards.Data;
+using BlitzCards.Data.Statistics;
+
+namespace BlitzCards.EventHandling
+{
+    public delegate void ChangedCategoryEventHandler(object sender, IdContainer container);    
+}

@@ -1,0 +1,4 @@
+namespace BlitzCards.EventHandling
+{
+    public delegate void FileSelectedEventHandler(object sender, string filename);
+}

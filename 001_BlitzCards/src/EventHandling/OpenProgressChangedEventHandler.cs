@@ -1,0 +1,4 @@
+namespace BlitzCards.EventHandling
+{
+    public delegate void OpenProgressChangedEventHandler(object sender, int percent);
+}

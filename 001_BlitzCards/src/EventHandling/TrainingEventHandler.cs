@@ -1,0 +1,4 @@
+namespace BlitzCards.EventHandling
+{
+    public delegate void TrainingEventHandler(object sender, int testType);
+}

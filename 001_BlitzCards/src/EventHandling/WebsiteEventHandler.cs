@@ -1,0 +1,4 @@
+namespace BlitzCards.EventHandling
+{
+    public delegate void WebsiteEventHandler(object sender, string url);
+}

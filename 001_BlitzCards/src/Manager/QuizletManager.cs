@@ -1,0 +1,158 @@
+using System;
+using System.Linq;
+using System.Net;
+using System.Collections.Generic;
+using System.Windows;
+using System.IO;
+using System.Runtime.Serialization.Json;
+using System.ComponentModel;
+using BlitzCards.Data.Other;
+using BlitzCards.Data;
+using Application = BlitzFramework.System.Application;
+
+
+namespace BlitzCards.Manager
+{
+    public class QuizletManager
+    {
+        private bool isImagesOnly;
+        public QuizletManager(bool isImagesOnly):this()
+        {
+            this.isImagesOnly = isImagesOnly;
+        }
+        public QuizletManager()
+        {
+            quizletWorker = new BackgroundWorker();
+        }
+
+        private BackgroundWorker quizletWorker;
+        public BackgroundWorker QuizletWorker { get { return quizletWorker; } }
+        /// <summary>
+        /// Downloads a cardset
+        /// </summary>
+        public void GetCardset(string id)
+        {
+            this.id = id;
+            quizletWorker.DoWork += cardsetBackgroundWorker;
+            quizletWorker.WorkerReportsProgress = true;
+            quizletWorker.RunWorkerAsync();
+            
+        }
+        private void cardsetBackgroundWorker(object sender, DoWorkEventArgs e)
+        {
+            e.Result = GetQuizletRootObject(id);
+        }
+        public void GetSearchResults(string searchTerm)
+        {
+            this.searchTerm = searchTerm;
+            quizletWorker.DoWork += searchResultsBackgroundWorker;
+            quizletWorker.RunWorkerAsync();
+            
+        }
+        private void searchResultsBackgroundWorker(object sender, DoWorkEventArgs e)
+        {
+            e.Result = GetQuizletSearchResult(searchTerm);
+        }
+        string searchTerm, id;   
+        HttpWebRequest GetWebRequest(Uri uri)
+        {
+            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
+            return request;
+        }
+        public List<Card> GetQuizletRootObject(string id)
+        {
+            Uri uri = new Uri(String.Format("https://api.quizlet.com/2.0/sets/{0}?client_id=YOUR_CLIENT_ID", id));
+            HttpWebRequest request = null;
+            try
+            {
+                request = GetWebRequest(uri);
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream"), e.Message)
+                       , Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Error);
+                return null;
+            }
+            DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(QuizletRootObject));
+            WebResponse response = request.GetResponse();
+            QuizletRootObject deserialize = null;
+            try
+            {
+                deserialize = (QuizletRootObject)serializer.ReadObject(response.GetResponseStream());
+            }
+            catch (Exception jex)
+            {
+                MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream"), jex.Message)
+                       , Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            if (deserialize != null)
+            {
+                var cards = new List<Card>();
+                var count = 0;
+                foreach (QuizletTerm term in deserialize.terms)
+                {
+                    var card = new Card();
+                    card.Front = term.term;
+                    card.Back = term.definition;
+                    card.Header = String.Format("{0} - {1}", term.term, term.definition);
+                    count++;
+                    if (term.image != null)
+                    {
+                        card.Picture = new WebClient().DownloadData(term.image.url);
+                    }
+                    quizletWorker.ReportProgress((count * 100) / deserialize.terms.Count());
+                    cards.Add(card);
+                }
+                return cards;
+            }
+            return null;
+        }
+        public QuizletSearchObject GetQuizletSearchResult(string searchTerm)
+        {
+            string urlResult = isImagesOnly ? "https://api.quizlet.com/2.0/search/sets?client_id=YOUR_CLIENT_ID&q={0}&sort=most_studied&per_page=50&images_only=1"
+                                            : "https://api.quizlet.com/2.0/search/sets?client_id=YOUR_CLIENT_ID&q={0}&sort=most_studied&per_page=50";
+
+            Uri uri = new Uri(String.Format(urlResult, Uri.EscapeDataString(searchTerm ?? string.Empty)));
+            HttpWebRequest request = null;
+            try
+            {
+                request = GetWebRequest(uri);
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream"), e.Message), Helpers.LocalizeName("Error_Caption_InternetStream"),
+                    MessageBoxButton.OK, MessageBoxImage.Error);
+                return null;
+            }
+            DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(QuizletSearchObject));
+
+            WebResponse response = null;
+            try
+            {
+                response = request.GetResponse();
+            }
+            catch
+            {
+                MessageBox.Show(String.Format(Helpers.LocalizeName("Error_SearchResults")), 
+                    Helpers.LocalizeName("Error_Caption_SearchResults"), MessageBoxButton.OK, MessageBoxImage.Information);
+             return null;
+            }
+            QuizletSearchObject result = null;
+            try
+            {
+                result = (QuizletSearchObject)serializer.ReadObject(response.GetResponseStream());
+                foreach (QuizletSearchDetails details in result.sets)
+                {
+                    details.ConvertTimestamps();
+                }
+            }
+            catch (Exception e)
+            {
+                MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream"), e.Message)
+                       , Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Error);
+            }
+            return result;
+        }
+
+    }
+}

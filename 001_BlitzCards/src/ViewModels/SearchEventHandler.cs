@@ -1,0 +1,4 @@
+namespace BlitzCards.ViewModels
+{
+    public delegate void SearchEventHandler(object sender, string searchTerm);
+}

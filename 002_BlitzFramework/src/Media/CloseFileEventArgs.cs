@@ -1,0 +1,6 @@
+using System;
+namespace BlitzFramework.Media {
+    public class CloseFileEventArgs : EventArgs {
+        public CloseFileEventArgs() : base() { }
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+namespace BlitzFramework.Media {
+    public class PauseFileEventArgs : EventArgs {
+        public PauseFileEventArgs() : base() {}
+    }
+}

@@ -1,0 +1,7 @@
+using System;
+
+namespace BlitzFramework.Media {
+    public class PlayFileEventArgs : EventArgs {
+        public PlayFileEventArgs() : base() {}
+    }
+}

@@ -1,0 +1,16 @@
+using System.ComponentModel;
+namespace BlitzFramework.Presentation {
+    public class ViewModelBase : IViewModel, INotifyPropertyChanged {
+        public string ViewTitle { get; set; }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+        protected virtual void OnPropertyChanged(string propertyName) {
+            PropertyChangedEventHandler handler = PropertyChanged;
+
+            if(handler != null) {
+                PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
+                handler(this, e);
+            }
+        }
+    }
+}
