@@ -1,0 +1,7 @@
+namespace BlitzFramework.Presentation
+{
+    public interface IView
+    {
+        IViewModel ViewModel { get; set; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace BlitzFramework.Presentation
+{
+    public interface IViewModel
+    {
+        string ViewTitle { get; set; }
+    }
+}
