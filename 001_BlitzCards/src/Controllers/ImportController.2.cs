@@ -1,6 +1,5 @@
 using System;
 using BlitzFramework.Presentation;
-using BlitzCards.Utility;
 using BlitzCards.Views;
 using BlitzCards.ViewModels;
 using System.Windows;

@@ -1,5 +1,4 @@
 using BlitzCards.Data;
-using BlitzCards.Data.Extensions;
 using BlitzCards.Manager;
 using BlitzCards.ViewModels;
 using BlitzCards.Views;
@@ -12,11 +11,9 @@ using System.Data;
 using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
-using BlitzFramework.Common;
 using System.Windows.Data;
 using System.Windows.Input;
 using System.IO;
-using BlitzFramework.Print;
 using BlitzCards.EventHandling;
 using System.Diagnostics;
 using BlitzPrint;

@@ -1,7 +1,6 @@
 using System;
 using System.Windows;
 using BlitzCards.Data;
-using BlitzCards.Data.Utility;
 using BlitzCards.ViewModels;
 using BlitzCards.Views;
 using BlitzFramework.Presentation;

@@ -4,21 +4,16 @@ using System.Windows;
 using BlitzCards.Views;
 using BlitzCards.ViewModels;
 using BlitzFramework.Presentation;
-using BlitzFramework.Data;
 using System.Windows.Controls;
 using BlitzFramework.Helpers;
 using BlitzCards.Data.WordPuzzle;
-using BlitzPrint.Templates;
-using BlitzPrint.My;
 using NAudio.Wave;
 using System.Windows.Media.Animation;
 using BlitzFramework;
-using Blitz = BlitzFramework.Data;
 using Microsoft.Win32;
 using BlitzCards.PrintTemplates;
 using BlitzCards.PrintTemplates.Exam;
 using BlitzCards.Data;
-using Shapes.Easings;
 
 namespace BlitzCards.Controllers
 {

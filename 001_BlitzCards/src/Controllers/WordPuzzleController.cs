@@ -14,7 +14,6 @@ using BlitzCards.PrintTemplates;
 using BlitzCards.Manager;
 using System.Windows.Data;
 using System.Linq;
-using BlitzCards.Play.Audio;
 using System.IO;
 using BlitzFramework.Presentation;
 

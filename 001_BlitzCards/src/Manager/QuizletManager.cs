@@ -8,7 +8,6 @@ using System.Runtime.Serialization.Json;
 using System.ComponentModel;
 using BlitzCards.Data.Other;
 using BlitzCards.Data;
-using Application = BlitzFramework.System.Application;
 
 
 namespace BlitzCards.Manager

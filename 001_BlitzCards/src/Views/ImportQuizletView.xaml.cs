@@ -3,7 +3,6 @@ using System.Windows.Controls;
 
 using System.Windows.Media.Animation;
 using BlitzFramework.Presentation;
-using BlitzFramework.Data;
 using BlitzFramework.Helpers;
 
 namespace BlitzCards.Views

@@ -4,7 +4,6 @@ using System.Windows.Controls;
 using BlitzFramework.Presentation;
 using System.Windows.Controls.Primitives;
 using BlitzFramework.Helpers;
-using BlitzFramework.Data;
 using System.Windows.Media.Animation;
 using BlitzFramework;
 
