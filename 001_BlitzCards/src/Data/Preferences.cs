@@ -283,7 +283,7 @@ namespace BlitzCards.Data
             RegisterName = string.Empty;
             RegisterVisibility = Visibility.Visible;
             IsFX = true;
-            CardSortDescription = new SortDescription("Title", ListSortDirection.Ascending);
+            CardSortDescription = new SortDescription("Header", ListSortDirection.Ascending);
             CategorySortDescription = new SortDescription("Title", ListSortDirection.Ascending);
             GridSplitterPosition = new GridLength(200);
             ViewMode = "CardView";
