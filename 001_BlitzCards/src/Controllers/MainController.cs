@@ -155,7 +155,7 @@ namespace BlitzCards.Controllers
 
         void SearchTextBox_KeyUp(object sender, System.Windows.Input.KeyEventArgs e)
         {
-            String searchTerm = (sender as Microsoft.Windows.Controls.Ribbon.RibbonTextBox).Text;
+            String searchTerm = (sender as System.Windows.Controls.Ribbon.RibbonTextBox).Text;
             Search(searchTerm);
         }
 
@@ -746,6 +746,7 @@ namespace BlitzCards.Controllers
 
             ViewModel.IsBusy = System.Windows.Visibility.Collapsed;
             ViewModel.IsMainScreenEnabled = true;
+            ViewModel.IsChangedDatabase = false;
 
             ViewModel.RefreshLogic();
         }

@@ -165,10 +165,7 @@ namespace BlitzCards.Manager
                         where entry.CategoryID == sourceCategory && entry.CardID == cardID
                         select entry;
 
-            foreach (StatisticsData change in items)
-            {
-                change.CategoryID = destinationCategory;
-            }
+            MoveStatistics(db, items.ToList(), destinationCategory);
 
             RollbackStack.Push(new StatisticRollback(sourceCategory, destinationCategory, cardID));
 
@@ -191,11 +188,23 @@ namespace BlitzCards.Manager
                             where entry.CategoryID == rollbackItem.DestinationCategory && entry.CardID == rollbackItem.CardID
                             select entry;
 
-                foreach (StatisticsData change in items)
-                {
-                    change.CategoryID = rollbackItem.SourceCategory;
-                }
+                MoveStatistics(db, items.ToList(), rollbackItem.SourceCategory);
             }
+            SystemContainer.StatisticsEntities.SubmitChanges();
+        }
+
+        /// <summary>
+        /// The category is part of a row's key, which LINQ to SQL does not let change: each row is
+        /// replaced by a copy in the other category.
+        /// </summary>
+        private static void MoveStatistics(Statistics db, List<StatisticsData> items, string category)
+        {
+            foreach (StatisticsData change in items)
+            {
+                db.StatisticsData.InsertOnSubmit(new StatisticsData { UserID = change.UserID, DatabaseID = change.DatabaseID, CategoryID = category,
+                    CardID = change.CardID, TimeStamp = change.TimeStamp, Value = change.Value, LearnMode = change.LearnMode });
+            }
+            db.StatisticsData.DeleteAllOnSubmit(items);
         }
     }
 }
