@@ -80,7 +80,6 @@ namespace BlitzCards.Controllers
         /// </summary>
         void SubmitPreferences()
         {
-            SystemContainer.Audio.ReInit();
             var model = SystemContainer.Preferences;
             //Main.
             model.IsShowTitle = ViewModel.IsShowTitle;
@@ -188,6 +187,8 @@ namespace BlitzCards.Controllers
             Preferences.IsBackTitle = ViewModel.IsBackTitle;
             Preferences.IsNumbering = ViewModel.IsNumbering;
             Preferences.IsCategoryTitle = ViewModel.IsTitleCategory;
+            // The audio device is rebuilt from the settings just applied.
+            SystemContainer.Audio.ReInit();
 
 
         }
