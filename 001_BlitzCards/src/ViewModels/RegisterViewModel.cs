@@ -8,8 +8,8 @@ namespace BlitzCards.ViewModels
 {
     public class RegisterViewModel : DialogViewModel
     {
-        private string _Key;
-        private string _Name;
+        private string _Key = string.Empty;
+        private string _Name = string.Empty;
 
         public string Key
         {
