@@ -188,6 +188,8 @@ namespace BlitzCards.Manager.Audio
                 }
                 
                 mixer.Dispose();
+                waves.Clear();
+                playbackDevice = null;
             }
             isInitialized = false;
         }
