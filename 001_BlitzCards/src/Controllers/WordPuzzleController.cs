@@ -122,7 +122,7 @@ namespace BlitzCards.Controllers
         private void board_IsSolvedChanged(object sender, EventArgs e)
         {
             ViewModel.TestNr += 1;
-            if (ViewModel.TestMax < ViewModel.TestNr)
+            if (ViewModel.TestNr < ViewModel.TestMax)
             {
                 this.PlayAudioCorrect();
             }
