@@ -79,7 +79,8 @@ namespace BlitzCards.Data.WordPuzzle
                 Words.Add(placement);
             }
 
-            foreach (LetterTile tile in Tiles.Where(t => t.IsBlank))
+            // With no letters at all (then no word was placed either) the free tiles stay blank.
+            foreach (LetterTile tile in Tiles.Where(t => t.IsBlank && letters.Count > 0))
                 tile.Letter = ToCase(letters[random.Next(letters.Count)], config.CharacterCasing).ToString();
         }
 
