@@ -9,7 +9,6 @@
 using System;
 using System.IO;
 using BlitzFramework.Presentation;
-using BlitzCards.Properties;
 using System.Windows.Input;
 using BlitzFramework.Command;
 using BlitzCards.Data;

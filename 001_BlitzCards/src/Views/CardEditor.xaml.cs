@@ -48,6 +48,15 @@ namespace BlitzCards.Views
     }
 
     /// <summary>
+    /// A title text changed while its box has the keyboard focus was typed by the user.
+    /// </summary>
+    protected void title_TextChanged(object sender, TextChangedEventArgs e)
+    {
+      if (((TextBox)sender).IsKeyboardFocused)
+        OnTitleManuallyChanged();
+    }
+
+    /// <summary>
     /// Called when the reversal animation is completed
     /// </summary>
     public void sbReverse_Completed(object sender, EventArgs e)
