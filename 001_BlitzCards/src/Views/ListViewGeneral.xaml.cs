@@ -36,6 +36,15 @@ namespace BlitzCards.Views
             ((MainViewModel)this.DataContext).EditCard.Execute(null);
         }
 
+        private void mainRTB_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            var card = e.NewValue as BlitzCards.Data.Card;
+            if (card != null)
+            {
+                ((RichTextBox)sender).Document = GeneralCardEditor.ToDocument(card.Front);
+            }
+        }
+
         #region Resizing
 
         private bool noUpdate;
