@@ -199,6 +199,7 @@ namespace BlitzCards.Controllers
             vm.SortCategoriesDescendingEvent += new EventHandler(vm_SortCategoriesDescendingEvent);
             vm.SortCardsAscendingEvent += new EventHandler(vm_SortCardsAscendingEvent);
             vm.SortCardsDescendingEvent += new EventHandler(vm_SortCardsDescendingEvent);
+            vm.SearchEvent += new SearchEventHandler(vm_SearchEvent);
 
             return vm;
         }
@@ -396,6 +397,11 @@ namespace BlitzCards.Controllers
             ViewModel.CategoryCollectionView.SortDescriptions.Clear();
             ViewModel.CategoryCollectionView.SortDescriptions.Add(descriptor);
             Preferences.CategorySortDescription = descriptor;
+        }
+
+        void vm_SearchEvent(object sender, string searchTerm)
+        {
+            Search(searchTerm ?? View.SearchTextBox.Text);
         }
 
         void vm_RemoveSearchEvent(object sender, EventArgs e)

@@ -1095,9 +1095,9 @@ namespace BlitzCards.ViewModels
 
       public void OnSearch(object commandParameter)
       {
-         if (SearchEvent != null && commandParameter != null)
+         if (SearchEvent != null)
          {
-            SearchEvent(this, commandParameter.ToString());
+            SearchEvent(this, commandParameter as string);
          }
       }
       #endregion db
@@ -1239,7 +1239,7 @@ namespace BlitzCards.ViewModels
                if (e.ClickCount == 2)
                {
                   OnEditCard(null);
-
+                  return;
                }
 
                SelectedCard = (Card)data;
