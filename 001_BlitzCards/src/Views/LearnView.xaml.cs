@@ -22,6 +22,8 @@ namespace BlitzCards.Views {
 			// the XAML resources that the call loads.
 			MoveAwayCard = (Storyboard)Resources["MoveAwayCard"];
 			MoveBackCard = (Storyboard)Resources["MoveBackCard"];
+			Storyboard.SetTarget(MoveAwayCard, CardHost);
+			Storyboard.SetTarget(MoveBackCard, CardHost);
 			
 			
 		}

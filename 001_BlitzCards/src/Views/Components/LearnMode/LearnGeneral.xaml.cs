@@ -21,6 +21,8 @@ namespace BlitzCards.Views.Components.LearnMode
             InitializeComponent();
             Flip = (Storyboard)Resources["sbFlip"];
             FlipReverse = (Storyboard)Resources["sbFlipReverse"];
+            Storyboard.SetTarget(Flip, CardGrid);
+            Storyboard.SetTarget(FlipReverse, CardGrid);
             Flip.Completed += sbFlip_Completed;
             FlipReverse.Completed += sbReverse_Completed;
         }
@@ -79,6 +81,24 @@ namespace BlitzCards.Views.Components.LearnMode
 
         public void Dispose()
         {
+        }
+
+        private void frontRTB_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            var card = e.NewValue as Card;
+            if (card != null)
+            {
+                ((RichTextBox)sender).Document = GeneralCardEditor.ToDocument(card.Front);
+            }
+        }
+
+        private void backRTB_DataContextChanged(object sender, DependencyPropertyChangedEventArgs e)
+        {
+            var card = e.NewValue as Card;
+            if (card != null)
+            {
+                ((RichTextBox)sender).Document = GeneralCardEditor.ToDocument(card.Back);
+            }
         }
 
         #region Resizing

@@ -64,6 +64,7 @@ namespace BlitzCards.Views.Components.TestMode
             InitializeComponent();
 
             this.PixelateStoryboard = (Storyboard) Resources["PixelateStoryBoard"];
+            Storyboard.SetTarget(PixelateStoryboard, Picture);
         }
 
         public int Randomize()
@@ -155,6 +156,11 @@ namespace BlitzCards.Views.Components.TestMode
 
         private void UserControl_Loaded(object sender, RoutedEventArgs e)
         {
+            PixelateStoryboard.Begin();
+            if (!Preferences.IsFX)
+            {
+                PixelateStoryboard.SkipToFill();
+            }
             if (Preferences.IsAudioSpeechEnabled)
             {
                 PlayAudio();
