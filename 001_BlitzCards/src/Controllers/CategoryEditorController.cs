@@ -26,6 +26,7 @@ namespace BlitzCards.Controllers
             if (category != null)
             {
                 View.titleTextBox.Text = category.Title;
+                View.overviewTextBox.Text = category.Overview;
                 View.styleChoice.Visibility = Visibility.Collapsed;
             }
         }
@@ -54,8 +55,9 @@ namespace BlitzCards.Controllers
 
         void vm_Ok(object sender, EventArgs e)
         {
-            result = category ?? new CardCategory { CardStyle = View.vocabularyRadioButton.IsChecked == true ? CardStyle.Vocabulary : CardStyle.General };
+            result = category ?? (View.vocabularyRadioButton.IsChecked == true ? new CardCategory { CardStyle = CardStyle.Vocabulary } : new GeneralCategory());
             result.Title = View.titleTextBox.Text;
+            result.Overview = View.overviewTextBox.Text;
             View.Close();
         }
 

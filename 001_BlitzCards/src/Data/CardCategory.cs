@@ -23,6 +23,13 @@ namespace BlitzCards.Data
             set { title = value; OnPropertyChanged("Title"); }
         }
 
+        private string overview;
+        public string Overview
+        {
+            get { return overview; }
+            set { overview = value; OnPropertyChanged("Overview"); }
+        }
+
         private CardStyle cardStyle;
         public CardStyle CardStyle
         {

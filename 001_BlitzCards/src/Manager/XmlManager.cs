@@ -56,6 +56,7 @@ namespace BlitzCards.Manager
                 CardCategory category = style == CardStyle.General ? new GeneralCategory() : new CardCategory { CardStyle = style };
                 category.ID = (string)categories[i].Attribute("ID");
                 category.Title = (string)categories[i].Attribute("Title");
+                category.Overview = (string)categories[i].Element("Overview");
 
                 foreach (XElement element in categories[i].Elements("Card"))
                 {
@@ -138,6 +139,7 @@ namespace BlitzCards.Manager
                     new XAttribute("ID", categories[i].ID),
                     new XAttribute("Title", categories[i].Title ?? string.Empty),
                     new XAttribute("CardStyle", categories[i].CardStyle),
+                    new XElement("Overview", categories[i].Overview),
                     categories[i].Cards.Select(card => new XElement("Card",
                         new XAttribute("ID", card.ID),
                         new XElement("Header", card.Header),
