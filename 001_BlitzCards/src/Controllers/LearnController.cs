@@ -125,6 +125,10 @@ namespace BlitzCards.Controllers
                 {
                     ViewModel.CardLearnAverage = average.ToList().Average();
                 }
+                else
+                {
+                    ViewModel.CardLearnAverage = 0;
+                }
             }
         }
 
@@ -194,7 +198,8 @@ namespace BlitzCards.Controllers
         /// </summary>
         void MoveBackCard_Completed(object sender, EventArgs e)
         {
-            ViewModel.CardNumber = cardIndex + 1;
+            /// cardIndex already belongs to the card fetched in advance
+            ViewModel.CardNumber = category.Cards.IndexOf(category.Cards.First(card => card.ID == ViewModel.Card.ID)) + 1;
             ViewModel.IsFeedbackEnabled = true;
         }
 

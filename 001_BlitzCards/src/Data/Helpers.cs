@@ -1,4 +1,5 @@
 using System;
+using System.Windows;
 using System.Windows.Media.Animation;
 using System.Windows.Threading;
 using BlitzFramework.Helpers;
@@ -50,7 +51,12 @@ namespace BlitzCards.Data
                 timer.Tick += (s, a) =>
                 {
                     timer.Stop();
-                    completed(sender, e);
+                    // A view closed during the delay (a cancelled test) goes no further.
+                    FrameworkElement target = Storyboard.GetTarget(storyboard) as FrameworkElement;
+                    if (target == null || target.IsLoaded)
+                    {
+                        completed(sender, e);
+                    }
                 };
                 timer.Start();
             };

@@ -100,9 +100,11 @@ namespace BlitzCards.Manager
                                   orderby entry.TimeStamp
                                   select entry.CardID).Distinct();
             HashSet<string> resultHashes = new HashSet<string>(allVisitedCard);
+            // The rows of deleted cards stay in the database: only the cards still in the category count.
+            resultHashes.IntersectWith(category.Cards.Select(card => card.ID));
 
             #region check if never visited card can choosen
-            if (allVisitedCard.Count() < category.Cards.Count)
+            if (resultHashes.Count < category.Cards.Count)
             {
                 // just pick a never visited card
                 string notAllowedId = "";
@@ -139,6 +141,7 @@ namespace BlitzCards.Manager
                 statisticsDataSize = 100;
 
             var weakest = from entry in statisticsData.Take(statisticsDataSize).ToList()
+                          where resultHashes.Contains(entry.CardID)
                           group entry by entry.CardID into g
                           select new { Card = g.Key, Average = g.Average(entry => entry.Value) };
 
