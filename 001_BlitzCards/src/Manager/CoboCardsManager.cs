@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Configuration;
 using System.Xml.Serialization;
 using System.ComponentModel;
 using System.Windows;
@@ -60,7 +61,7 @@ namespace BlitzCards.Manager
 
         public List<Card> GetQuizletRootObject(string id)
         {
-            Uri uri = new Uri("http://www.cobocards.com/services/api/rest/?api_key=YOUR_API_KEY&set_id=" + id + "&method=cc.pool.getCards");
+            Uri uri = new Uri(ConfigurationManager.AppSettings["CoboCardsApi"] + "?api_key=YOUR_API_KEY&set_id=" + id + "&method=cc.pool.getCards");
             HttpWebRequest webRequest = null;
             try
             {
@@ -124,7 +125,7 @@ namespace BlitzCards.Manager
 
         public Data.Other.CoboCards.Search.rsp GetCoboCardsSearchResult(string searchTerm)
         {
-            string url = "http://www.cobocards.com/services/api/rest/?api_key=YOUR_API_KEY&text={0}&method=cc.pool.search";
+            string url = ConfigurationManager.AppSettings["CoboCardsApi"] + "?api_key=YOUR_API_KEY&text={0}&method=cc.pool.search";
             Uri uri = new Uri(string.Format(url, Uri.EscapeDataString(searchTerm ?? string.Empty)));
             HttpWebRequest webRequest = null;
             try

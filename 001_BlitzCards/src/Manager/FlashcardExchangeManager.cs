@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Data.Linq;
 using System.Linq;
 using System.Net;
+using System.Configuration;
 using System.Runtime.Serialization.Json;
 using System.Windows;
 using BlitzCards.Data;
@@ -109,7 +110,7 @@ namespace BlitzCards.Manager
 
         public List<Card> GetFlashcardExchangeRootObject(string id)
         {
-            Uri uri = new Uri(String.Format("http://api.flashcardexchange.com/v1/get_card_set?card_set_id={0}&api_key=YOUR_API_KEY", id));
+            Uri uri = new Uri(String.Format(ConfigurationManager.AppSettings["FlashcardExchangeApi"] + "get_card_set?card_set_id={0}&api_key=YOUR_API_KEY", id));
             HttpWebRequest httpWebRequest = null;
             try
             {
@@ -178,7 +179,7 @@ namespace BlitzCards.Manager
         /// <returns>flashcardExchangeSearchObject</returns>
         public FlashcardExchangeSearchObject GetFlashcardExchangeSearchResult(string searchTerm)
         {
-            string uriMask = @"http://api.flashcardexchange.com/v1/search?q={0}&api_key=YOUR_API_KEY&sort=bestmatch";
+            string uriMask = ConfigurationManager.AppSettings["FlashcardExchangeApi"] + "search?q={0}&api_key=YOUR_API_KEY&sort=bestmatch";
             Uri uri = new Uri(String.Format(uriMask, Uri.EscapeDataString(searchTerm ?? String.Empty)));
             HttpWebRequest httpWebRequest = null;
             try

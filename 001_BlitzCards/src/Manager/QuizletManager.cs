@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using System.Net;
+using System.Configuration;
 using System.Collections.Generic;
 using System.Windows;
 using System.IO;
@@ -60,7 +61,7 @@ namespace BlitzCards.Manager
         }
         public List<Card> GetQuizletRootObject(string id)
         {
-            Uri uri = new Uri(String.Format("https://api.quizlet.com/2.0/sets/{0}?client_id=YOUR_CLIENT_ID", id));
+            Uri uri = new Uri(String.Format(ConfigurationManager.AppSettings["QuizletApi"] + "sets/{0}?client_id=YOUR_CLIENT_ID", id));
             HttpWebRequest request = null;
             try
             {
@@ -108,8 +109,8 @@ namespace BlitzCards.Manager
         }
         public QuizletSearchObject GetQuizletSearchResult(string searchTerm)
         {
-            string urlResult = isImagesOnly ? "https://api.quizlet.com/2.0/search/sets?client_id=YOUR_CLIENT_ID&q={0}&sort=most_studied&per_page=50&images_only=1"
-                                            : "https://api.quizlet.com/2.0/search/sets?client_id=YOUR_CLIENT_ID&q={0}&sort=most_studied&per_page=50";
+            string urlResult = isImagesOnly ? ConfigurationManager.AppSettings["QuizletApi"] + "search/sets?client_id=YOUR_CLIENT_ID&q={0}&sort=most_studied&per_page=50&images_only=1"
+                                            : ConfigurationManager.AppSettings["QuizletApi"] + "search/sets?client_id=YOUR_CLIENT_ID&q={0}&sort=most_studied&per_page=50";
 
             Uri uri = new Uri(String.Format(urlResult, Uri.EscapeDataString(searchTerm ?? string.Empty)));
             HttpWebRequest request = null;

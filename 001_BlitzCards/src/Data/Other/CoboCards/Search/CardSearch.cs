@@ -8,7 +8,7 @@ namespace BlitzCards.Data.Other.CoboCards.Search {
     [System.ComponentModel.DesignerCategoryAttribute("code")]
     [System.Xml.Serialization.XmlTypeAttribute(AnonymousType=true)]
     [System.Xml.Serialization.XmlRootAttribute("rsp", Namespace="", IsNullable=false)]
-    public class SearchResponse {
+    public class rsp {
         
         private rspCardsetsSet[] cardsetsField;
         

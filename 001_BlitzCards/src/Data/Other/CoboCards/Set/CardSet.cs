@@ -8,7 +8,7 @@ using System.Xml.Serialization;
 namespace BlitzCards.Data.Other.CoboCards.Set
 {
     [XmlRoot("rsp")]
-    public class CardsResponse
+    public class rsp
     {
         [XmlAttributeAttribute()]
         public string stat { get; set; }
