@@ -1,4 +1,6 @@
 using System;
+using System.Data;
+using System.Data.OleDb;
 using System.Windows;
 using BlitzCards.Data;
 using BlitzCards.ViewModels;
@@ -38,6 +40,42 @@ namespace BlitzCards.Controllers
         }
 
         protected abstract void vm_Ok(object sender, EventArgs e);
+
+        /// <summary>
+        /// Adds a card to the chosen category for each row of the file's first table (Excel: worksheet):
+        /// first column front, second column back. Then closes the dialog.
+        /// </summary>
+        protected void ImportFirstTable(string connectionString)
+        {
+            try
+            {
+                using (OleDbConnection connection = new OleDbConnection(connectionString))
+                {
+                    connection.Open();
+                    DataTable tables = connection.GetOleDbSchemaTable(OleDbSchemaGuid.Tables, new object[] { null, null, null, "TABLE" });
+                    string table = (string)tables.Rows[0]["TABLE_NAME"];
+                    OleDbCommand command = new OleDbCommand("SELECT * FROM [" + table + "]", connection);
+                    using (OleDbDataReader reader = command.ExecuteReader())
+                    {
+                        while (reader.Read())
+                        {
+                            Card card = new Card();
+                            card.Front = Convert.ToString(reader[0]);
+                            card.Back = Convert.ToString(reader[1]);
+                            card.Header = String.Format("{0} - {1}", card.Front, card.Back);
+                            ViewModel.SelectedCategory.Cards.Add(card);
+                            HasImported = true;
+                        }
+                    }
+                }
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(String.Format("{0} \n{1}", Helpers.LocalizeName("Error_UnspecifiedError"), ex.Message), Helpers.LocalizeName("Error_Caption_UnspecifiedError"), MessageBoxButton.OK, MessageBoxImage.Error);
+                return;
+            }
+            View.Close();
+        }
 
         private void vm_Cancel(object sender, EventArgs e)
         {
