@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Data.OleDb;
 using System.Windows;
@@ -75,6 +77,31 @@ namespace BlitzCards.Controllers
                 return;
             }
             View.Close();
+        }
+
+        protected void cardset_ProgressChanged(object sender, ProgressChangedEventArgs e)
+        {
+            ViewModel.Percentage = e.ProgressPercentage;
+        }
+
+        protected void cardset_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
+        {
+            List<Card> importCards = (List<Card>)e.Result;
+            if (importCards == null)
+            {
+                return;
+            }
+            CardCategory cat = ViewModel.SelectedCategory;
+            foreach (var card in importCards)
+            {
+                cat.Cards.Add(card);
+            }
+            HasImported = true;
+            /// Update progress bar
+            ViewModel.IsIndeterminate = true;
+            ViewModel.IsBusy = Visibility.Collapsed;
+            ViewModel.IsClosingEnabled = true;
+            (View as Window).Close();
         }
 
         private void vm_Cancel(object sender, EventArgs e)

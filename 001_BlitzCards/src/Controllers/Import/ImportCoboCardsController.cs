@@ -49,31 +49,6 @@ namespace BlitzCards.Controllers.Import
             }
         }
 
-        void cardset_ProgressChanged(object sender, ProgressChangedEventArgs e)
-        {
-            ViewModel.Percentage = e.ProgressPercentage;
-        }
-
-        void cardset_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
-        {
-            List<Card> importCards = (List<Card>)e.Result;
-            if (importCards == null)
-            {
-                return;
-            }
-            CardCategory cat = ViewModel.SelectedCategory;
-            foreach (var card in importCards)
-            {
-                cat.Cards.Add(card);
-            }
-            HasImported = true;
-            /// Update progress bar
-            ViewModel.IsIndeterminate = true;
-            ViewModel.IsBusy = Visibility.Collapsed;
-            ViewModel.IsClosingEnabled = true;
-            (View as Window).Close();
-        }
-
         public override ImportWebViewModel<rspCardsetsSet> CreateViewModel()
         {
             ImportWebViewModel<rspCardsetsSet> vm = new ImportWebViewModel<rspCardsetsSet>();

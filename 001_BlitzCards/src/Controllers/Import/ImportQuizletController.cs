@@ -55,30 +55,6 @@ namespace BlitzCards.Controllers.Import
             }
         }
 
-        void cardset_ProgressChanged(object sender, ProgressChangedEventArgs e)
-        {
-            ViewModel.Percentage = e.ProgressPercentage;
-        }
-
-        void cardset_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
-        {
-            List<Card> importCards = (List<Card>)e.Result;
-            if (importCards == null)
-            {
-                return;
-            }
-            CardCategory cat = ViewModel.SelectedCategory;
-            foreach (var card in importCards)
-            {
-                cat.Cards.Add(card);
-            }
-            HasImported = true;
-            ViewModel.IsIndeterminate = true;
-            ViewModel.IsBusy = Visibility.Collapsed;
-            ViewModel.IsClosingEnabled = true;
-            View.Close();
-        }
-
         void vm_DetailsEvent(object sender, string id)
         {
             Process.Start(string.Format("https://quizlet.com/{0}/", id));
