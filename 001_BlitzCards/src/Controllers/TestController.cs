@@ -146,7 +146,8 @@ namespace BlitzCards.Controllers
                 dispatcher.BeginInvoke(new Action(() =>
                 {
                     ViewModel.TestComponentView.IsHitTestVisible = false;
-                    test_TestResult(this, false, actualCard);
+                    // The component is the sender, so that it is unhooked and a late answer counts no more.
+                    test_TestResult(ViewModel.TestComponentView, false, actualCard);
 
                 }));
             }

@@ -84,8 +84,8 @@ namespace BlitzCards.Views.Components.TestMode
             if(e.Key == Key.Return || e.Key == Key.Enter)
             {
                 // The box turns read-only on the first Enter, so later Enter presses don't report
-                // a second result.
-                if(WriteBox.IsReadOnly == false)
+                // a second result; once the time is up nobody listens and Enter reports nothing.
+                if(WriteBox.IsReadOnly == false && testResultHandler != null)
                 {
                     WriteBox.IsReadOnly = true;
                     var converter = new XamlTextConverter();
