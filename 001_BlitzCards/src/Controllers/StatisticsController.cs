@@ -185,7 +185,8 @@ namespace BlitzCards.Controllers
             {
                 
                 ret = from data in ret
-                      where data.TimeStamp <= ViewModel.SelectedDateMaximum
+                      // the date picker gives the day's midnight: the whole last day counts
+                      where data.TimeStamp < ViewModel.SelectedDateMaximum.Value.Date.AddDays(1)
                       orderby data.TimeStamp 
                       select data;
             }
