@@ -65,9 +65,9 @@ namespace BlitzCards.Manager
                 int diff = SystemContainer.StatisticsEntities.StatisticsData.Count() - maxEntrys;
                 Statistics db = SystemContainer.StatisticsEntities;
 
+                List<StatisticsData> orderedList = db.StatisticsData.OrderBy(entry => entry.TimeStamp).ToList<StatisticsData>();
                 for (int i = 0; i < diff; i++)
                 {
-                    List<StatisticsData> orderedList = db.StatisticsData.OrderBy(entry => entry.TimeStamp).ToList<StatisticsData>();
                     db.StatisticsData.DeleteOnSubmit(orderedList[i]);
                 }
 
