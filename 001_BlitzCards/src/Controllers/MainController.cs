@@ -353,6 +353,7 @@ namespace BlitzCards.Controllers
             if (result == MessageBoxResult.Yes)
             {
                 SystemContainer.DataManager.ClearMetadata();
+                SystemContainer.XmlManager.Filename = null;
                 SystemContainer.DataManager.ID = Guid.NewGuid().ToString();
                 SystemContainer.DataManager.Categories = new ObservableCollection<CardCategory>();
                 ViewModel.SelectedCard = null;
@@ -661,7 +662,7 @@ namespace BlitzCards.Controllers
             if (result == MessageBoxResult.Yes)
             {
                 vm_SaveEvent(this, new EventArgs());
-                IsFinalSave = true;
+                IsFinalSave = ViewModel.IsBusy == Visibility.Visible;
             }
         }
 
