@@ -62,6 +62,9 @@ namespace BlitzCards.Manager.Audio
                 // the device keeps running and new streams can be added later.
                 mixer.AutoStop = false;
                 EnsureDeviceCreated();
+                // No device found: CreateDevice has switched audio off.
+                if(playbackDevice == null)
+                    return;
                 playbackDevice.Init(mixer);
                 isInitialized = true;
             }
