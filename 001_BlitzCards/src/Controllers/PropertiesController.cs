@@ -31,7 +31,7 @@ namespace BlitzCards.Controllers
             vm.CreatedBy = dataManager.CreatedBy;
             vm.ModifiedBy = dataManager.ModifiedBy;
             vm.CanEdit = dataManager.CanEdit;
-            vm.IsAuthor = dataManager.CreatedBy == Preferences.RegisterName;
+            vm.IsAuthor = String.IsNullOrEmpty(dataManager.CreatedBy) || dataManager.CreatedBy == Preferences.RegisterName;
             vm.Ok += vm_Ok;
             vm.Cancel += vm_Cancel;
             return vm;
