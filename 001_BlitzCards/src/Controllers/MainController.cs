@@ -300,7 +300,7 @@ namespace BlitzCards.Controllers
                     return;
                 }
 
-                StatisticsManager.ResetRollback();
+                StatisticsManager.Rollback();
 
                 manager.OpenFinished += new System.EventHandler(xmlManager_OpenFinished);
                 manager.OpenProgressChanged += new OpenProgressChangedEventHandler(xmlManager_ProgressChanged);
@@ -724,7 +724,7 @@ namespace BlitzCards.Controllers
                     return;
                 }
 
-                StatisticsManager.ResetRollback();
+                StatisticsManager.Rollback();
 
                 manager.OpenFinished += new System.EventHandler(xmlManager_OpenFinished);
                 manager.OpenProgressChanged += new OpenProgressChangedEventHandler(xmlManager_ProgressChanged);
