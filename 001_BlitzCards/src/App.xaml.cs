@@ -1,5 +1,6 @@
 using System;
 using System.Configuration;
+using System.Data.SqlClient;
 using System.IO;
 using System.Windows;
 using BlitzCards.Controllers;
@@ -35,8 +36,10 @@ namespace BlitzCards
             }
             Directory.CreateDirectory(Preferences.WorkDir);
 
-            AppDomain.CurrentDomain.SetData("DataDirectory", Preferences.WorkDir);
-            SystemContainer.StatisticsEntities = new Statistics(ConfigurationManager.ConnectionStrings["Statistics"].ConnectionString);
+            // LINQ to SQL does not expand |DataDirectory|: the context gets the database file's full path in the work folder.
+            var statistics = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["Statistics"].ConnectionString);
+            statistics.AttachDBFilename = Path.GetFullPath(statistics.AttachDBFilename.Replace("|DataDirectory|", Preferences.WorkDir));
+            SystemContainer.StatisticsEntities = new Statistics(statistics.ConnectionString);
             if (!SystemContainer.StatisticsEntities.DatabaseExists())
             {
                 SystemContainer.StatisticsEntities.CreateDatabase();
