@@ -34,6 +34,7 @@ namespace BlitzCards
             {
                 SystemContainer.Preferences.Initialize();
             }
+            Preferences.IsRegistered = RegisterManager.IsValidKey(Preferences.RegisterName, Preferences.RegisterKey);
             Directory.CreateDirectory(Preferences.WorkDir);
 
             // LINQ to SQL does not expand |DataDirectory|: the context gets the database file's full path in the work folder.

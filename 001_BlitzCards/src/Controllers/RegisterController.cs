@@ -14,6 +14,7 @@ using Microsoft.Win32;
 using BlitzCards.PrintTemplates;
 using BlitzCards.PrintTemplates.Exam;
 using BlitzCards.Data;
+using BlitzCards.Manager;
 
 namespace BlitzCards.Controllers
 {
@@ -50,40 +51,17 @@ namespace BlitzCards.Controllers
 
     void vm_Ok(object sender, EventArgs e)
     {
-      bool isWrong = false;
-      string reg = ViewModel.Key.ToLower();
-      string name = ViewModel.Name.ToLower();
-      
-      if(name == "giveawayoftheday")
-      {
-        isWrong = true;
-      }
-
-      bool isRegistered = false;
-
-      if (!isWrong)
-      {
-        string current;
-        foreach (char c in new char[] { 'A', 'B', 'C', 'D', 'E', 'F', 'G', 'H', 'I', 'J', 'K', 'L', 'M', 'N', 'O', 'P', 'Q', 'R', 'S', 'T', 'U', 'V', 'W', 'X', 'Y', 'Z' })
-        {
-          current = KeyHelpers.GetMD5Hash(name + "BlitzCards" + c);
-          if (current.ToLower() == reg)
-          {
-            MessageBox.Show(Data.Helpers.LocalizeName("Register_RegisterSuccessful"), "", MessageBoxButton.OK, MessageBoxImage.Asterisk);
-            isRegistered = true;
-          }
-        }
-      }
-
-      if (!isRegistered || isWrong)
+      if (!RegisterManager.IsValidKey(ViewModel.Name, ViewModel.Key))
       {
         MessageBox.Show(Data.Helpers.LocalizeName("Register_RegisterFailed"), "", MessageBoxButton.OK, MessageBoxImage.Error);
         return;
       }
+      MessageBox.Show(Data.Helpers.LocalizeName("Register_RegisterSuccessful"), "", MessageBoxButton.OK, MessageBoxImage.Asterisk);
 
       SystemContainer.Preferences.RegisterVisibility = Visibility.Collapsed;
       Data.Preferences.IsRegistered = true;
       Data.Preferences.RegisterName = ViewModel.Name;
+      Data.Preferences.RegisterKey = ViewModel.Key;
       
       SystemContainer.DataManager.RegistrationDataChanged();
       PreferencesManager.SaveApplicationData();

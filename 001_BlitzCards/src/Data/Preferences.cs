@@ -54,6 +54,7 @@ namespace BlitzCards.Data
         }
         public static bool IsRegistered { get; set; }
         public static string RegisterName { get; set; }
+        public static string RegisterKey { get; set; } = string.Empty;
 
         public static bool IsUpdateCheck { get; set; }
         public static bool isTimer { get; set; }

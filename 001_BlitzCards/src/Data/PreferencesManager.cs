@@ -11,7 +11,7 @@ namespace BlitzCards.Data
 {
     /// <summary>
     /// Keeps the static Preferences values (colours and font by name) and the recent files in one file
-    /// under the user's application-data folder.
+    /// under the user's application-data folder. IsRegistered is not kept: the start sets it by the key check.
     /// </summary>
     public static class PreferencesManager
     {
@@ -23,7 +23,7 @@ namespace BlitzCards.Data
         private static PropertyInfo[] StoredProperties()
         {
             return typeof(Preferences).GetProperties(BindingFlags.Public | BindingFlags.Static)
-                .Where(p => p.CanWrite && (p.PropertyType == typeof(bool) || p.PropertyType == typeof(int) || p.PropertyType == typeof(double)
+                .Where(p => p.CanWrite && p.Name != "IsRegistered" && (p.PropertyType == typeof(bool) || p.PropertyType == typeof(int) || p.PropertyType == typeof(double)
                             || p.PropertyType == typeof(string) || p.PropertyType == typeof(SortDescription)))
                 .ToArray();
         }
