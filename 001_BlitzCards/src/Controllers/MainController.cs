@@ -352,6 +352,7 @@ namespace BlitzCards.Controllers
 
             if (result == MessageBoxResult.Yes)
             {
+                StatisticsManager.Rollback();
                 SystemContainer.DataManager.ClearMetadata();
                 SystemContainer.XmlManager.Filename = null;
                 SystemContainer.DataManager.ID = Guid.NewGuid().ToString();
@@ -663,6 +664,8 @@ namespace BlitzCards.Controllers
             {
                 vm_SaveEvent(this, new EventArgs());
                 IsFinalSave = ViewModel.IsBusy == Visibility.Visible;
+                // A save whose file dialog was cancelled does not start: the window stays open with the set.
+                e.Cancel = !IsFinalSave;
             }
         }
 

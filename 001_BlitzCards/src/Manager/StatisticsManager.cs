@@ -192,8 +192,9 @@ namespace BlitzCards.Manager
                             select entry;
 
                 MoveStatistics(db, items.ToList(), rollbackItem.SourceCategory);
+                // A query does not see pending changes: the next move back reads what this one has moved.
+                db.SubmitChanges();
             }
-            SystemContainer.StatisticsEntities.SubmitChanges();
         }
 
         /// <summary>
