@@ -1,8 +1,10 @@
+using System;
 using System.Globalization;
 using System.IO;
 using System.Windows;
 using System.Windows.Documents;
 using System.Windows.Media;
+using System.Windows.Threading;
 using System.Windows.Xps.Packaging;
 
 using BlitzFramework.Presentation;
@@ -64,7 +66,8 @@ namespace BlitzCards.Controllers
                 File.Delete(file);
             using (XpsDocument xps = new XpsDocument(file, FileAccess.ReadWrite))
             {
-                XpsDocument.CreateXpsDocumentWriter(xps).Write(paginator);
+                // The templates' bindings are run by the dispatcher (DataBind priority): the pages are written after them.
+                document.Dispatcher.Invoke(new Action(() => XpsDocument.CreateXpsDocumentWriter(xps).Write(paginator)), DispatcherPriority.ContextIdle);
                 View.docViewer.Document = xps.GetFixedDocumentSequence();
                 View.ShowDialog();
             }
