@@ -68,7 +68,7 @@ namespace BlitzCards.Controllers
         /// </summary>
         public Card ShowEditor()
         {
-            if (isNew)
+            if (isNew && Preferences.IsCategoryTitle)
             {
                 ViewModel.Card.Header = String.Format("{0} {1}", CategoryName, CardNumber);
             }
@@ -77,12 +77,18 @@ namespace BlitzCards.Controllers
         }
 
         /// <summary>
-        /// The title a card gets from its text, as long as the user has not typed one.
+        /// The title a card gets from its front and/or back, as the preferences choose, as long as the user has not typed one.
         /// </summary>
         private static string AutoHeader(Card card)
         {
             XamlTextConverter converter = new XamlTextConverter();
-            return String.Format("{0} - {1}", converter.Convert(card.Front, typeof(string), null, null), converter.Convert(card.Back, typeof(string), null, null));
+            object front = converter.Convert(card.Front, typeof(string), null, null);
+            object back = converter.Convert(card.Back, typeof(string), null, null);
+            if (!Preferences.IsBackTitle)
+                return String.Format("{0}", front);
+            if (!Preferences.IsFrontTitle)
+                return String.Format("{0}", back);
+            return String.Format("{0} - {1}", front, back);
         }
 
         private string TempAudioPath
@@ -97,7 +103,7 @@ namespace BlitzCards.Controllers
 
         void vm_CardTextChanged(object sender, EventArgs e)
         {
-            if (!isTitleManuallyChanged)
+            if (!isTitleManuallyChanged && Preferences.IsAutoTitle && (Preferences.IsFrontTitle || Preferences.IsBackTitle))
             {
                 ViewModel.Card.Header = AutoHeader(ViewModel.Card);
             }

@@ -60,7 +60,13 @@ namespace BlitzCards.Views
             object element = XamlReader.Parse(side);
             if (element is FlowDocument)
                 return (FlowDocument)element;
-            document.Blocks.Add((Block)element);
+            // TextRange.Save writes the colour, font and size of the whole side onto its Section;
+            // cleared, the text takes them from the box that shows it (the card look of the preferences).
+            Block block = (Block)element;
+            block.ClearValue(TextElement.ForegroundProperty);
+            block.ClearValue(TextElement.FontFamilyProperty);
+            block.ClearValue(TextElement.FontSizeProperty);
+            document.Blocks.Add(block);
             return document;
         }
 
@@ -72,6 +78,36 @@ namespace BlitzCards.Views
             MemoryStream stream = new MemoryStream();
             new TextRange(document.ContentStart, document.ContentEnd).Save(stream, DataFormats.Xaml);
             return Encoding.UTF8.GetString(stream.ToArray());
+        }
+
+        /// <summary>
+        /// The rich text box of the side that is shown, which the formatting tools act on.
+        /// </summary>
+        private RichTextBox ShownRichTextBox
+        {
+            get { return Reversed ? backRichTextBox : frontRichTextBox; }
+        }
+
+        private void strikethroughButton_Click(object sender, RoutedEventArgs e)
+        {
+            TextSelection selection = ShownRichTextBox.Selection;
+            TextDecorationCollection decorations = selection.GetPropertyValue(Inline.TextDecorationsProperty) as TextDecorationCollection ?? new TextDecorationCollection();
+            TextDecorationCollection result;
+            if (!decorations.TryRemove(TextDecorations.Strikethrough, out result))
+            {
+                result.Add(TextDecorations.Strikethrough);
+            }
+            selection.ApplyPropertyValue(Inline.TextDecorationsProperty, result);
+        }
+
+        private void fontFaceComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ShownRichTextBox.Selection.ApplyPropertyValue(TextElement.FontFamilyProperty, ((ComboBox)sender).SelectedItem);
+        }
+
+        private void fontSizeComboBox_SelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            ShownRichTextBox.Selection.ApplyPropertyValue(TextElement.FontSizeProperty, ((ComboBox)sender).SelectedItem);
         }
 
         private void imageButton_Click(object sender, RoutedEventArgs e)
