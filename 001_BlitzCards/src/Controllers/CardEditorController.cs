@@ -82,12 +82,12 @@ namespace BlitzCards.Controllers
         private static string AutoHeader(Card card)
         {
             XamlTextConverter converter = new XamlTextConverter();
-            object front = converter.Convert(card.Front, typeof(string), null, null);
-            object back = converter.Convert(card.Back, typeof(string), null, null);
+            string front = (string)converter.Convert(card.Front, typeof(string), null, null);
+            string back = (string)converter.Convert(card.Back, typeof(string), null, null);
             if (!Preferences.IsBackTitle)
-                return String.Format("{0}", front);
+                return front;
             if (!Preferences.IsFrontTitle)
-                return String.Format("{0}", back);
+                return back;
             return String.Format("{0} - {1}", front, back);
         }
 
