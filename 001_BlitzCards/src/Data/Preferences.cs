@@ -329,7 +329,7 @@ namespace BlitzCards.Data
 
             if (WaveIn.DeviceCount > 0)
             {
-                AudioIn = DirectSoundOut.Devices.First().Description;
+                AudioIn = WaveIn.GetCapabilities(0).ProductName;
             }
 
             if (WaveOut.DeviceCount > 0)

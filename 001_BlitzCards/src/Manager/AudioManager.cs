@@ -86,9 +86,10 @@ namespace BlitzCards.Manager
             }
             else if (audioSetup == "DirectSound")
             {
-                // The DirectSound device is looked up by its description and opened by its Guid.
+                // The DirectSound device is looked up by its description and opened by its Guid; with
+                // no match the default device is used, as GetDeviceNumberWaveOutput does for WaveOut.
                 DirectSoundDeviceInfo device = GetDeviceDirectSoundOutput();
-                DirectSoundOut dd = new DirectSoundOut(device.Guid, Preferences.Latency);
+                DirectSoundOut dd = new DirectSoundOut(device != null ? device.Guid : DirectSoundOut.DSDEVID_DefaultPlayback, Preferences.Latency);
                 playbackDevice = dd;
 
                 return playbackDevice;
@@ -147,12 +148,16 @@ namespace BlitzCards.Manager
         /// </summary>
         private WaveMixerStream32 mixer;
         private List<WaveChannel32> waves = new List<WaveChannel32>();
+        /// <summary>
+        /// Set when the setup thread has created the mixer and the device.
+        /// </summary>
+        private ManualResetEvent ready = new ManualResetEvent(false);
 
         public MultiAudioPlayback()
         {
             // Mixer creation and device setup run on a separate highest-priority thread, so the
-            // constructor returns before the device is initialised; Load relies on that thread
-            // having finished.
+            // constructor returns before the device is initialised; Load and Dispose wait for that
+            // thread to finish.
             new Thread(new ThreadStart(delegate()
             {
                 mixer = new WaveMixerStream32();
@@ -161,6 +166,7 @@ namespace BlitzCards.Manager
                 mixer.AutoStop = false;
                 EnsureDeviceCreated();
                 playbackDevice.Init(mixer);
+                ready.Set();
             }))
             { Priority = ThreadPriority.Highest }.Start();
            
@@ -179,15 +185,20 @@ namespace BlitzCards.Manager
             {
                 WaveStream mainOutputStream = new Mp3FileReader(filename);
                 WaveChannel32 input = new WaveChannel32(mainOutputStream);
-                waves.Add(input);
-                mixer.AddInputStream(input);
-                input.Position = 0;
-
-                // Play is started only once; while the device is already playing, a new input
-                // simply joins the mix.
-                if (playbackDevice.PlaybackState != PlaybackState.Playing)
+                ready.WaitOne();
+                // Loads on other threads add to the same list and mixer one at a time.
+                lock (waves)
                 {
-                    playbackDevice.Play();
+                    waves.Add(input);
+                    mixer.AddInputStream(input);
+                    input.Position = 0;
+
+                    // Play is started only once; while the device is already playing, a new input
+                    // simply joins the mix.
+                    if (playbackDevice.PlaybackState != PlaybackState.Playing)
+                    {
+                        playbackDevice.Play();
+                    }
                 }
             }))
             { Priority = ThreadPriority.Highest }.Start();
@@ -205,12 +216,16 @@ namespace BlitzCards.Manager
         {
             // Stops output before disposing the device, then disposes the mixer and every channel
             // added by Load.
+            ready.WaitOne();
             playbackDevice.Stop();
             playbackDevice.Dispose();
             mixer.Dispose();
-            foreach (WaveChannel32 wave in waves)
+            lock (waves)
             {
-                wave.Dispose();
+                foreach (WaveChannel32 wave in waves)
+                {
+                    wave.Dispose();
+                }
             }
         }
     }
@@ -292,7 +307,7 @@ namespace BlitzCards.Manager
 
         public static WaveStream OpenWavStream(string fileName)
         {
-            WaveStream readerStream = new Mp3FileReader(fileName);
+            WaveStream readerStream = new WaveFileReader(fileName);
 
             return readerStream;
         }
@@ -306,13 +321,8 @@ namespace BlitzCards.Manager
             {
                 if (playbackDevice.PlaybackState != PlaybackState.Playing)
                 {
-                    try
-                    {
-                        playbackDevice.Play();
-                    }
-                    catch
-                    {
-                    }
+                    // A device that cannot start throws to the caller.
+                    playbackDevice.Play();
                 }
             }
         }

@@ -34,11 +34,11 @@ namespace BlitzCards.Manager.Audio
             var wave = new WaveFileReader(stream);
             var waveStream = new WaveChannel32(wave);
 
-            // Only one streamed clip is tracked at a time, under the key "Speech".
+            // Only one streamed clip is tracked at a time, under the key "Speech": the one before
+            // it leaves the mixer and is released.
             if(waves.ContainsKey("Speech"))
-                waves["Speech"] = waveStream;
-            else
-                waves.Add("Speech", waveStream);
+                Stop("Speech");
+            waves.Add("Speech", waveStream);
             
             mixer.AddInputStream(waveStream);
             waveStream.Position = 0;
@@ -165,9 +165,9 @@ namespace BlitzCards.Manager.Audio
         protected int GetDeviceNumberWaveOutput()
         {
             // Look for the AudioDevice
-            for(int i = 0; i < WaveIn.DeviceCount; i++)
+            for(int i = 0; i < WaveOut.DeviceCount; i++)
             {
-                if(WaveIn.GetCapabilities(i).ProductName == Preferences.AudioOut)
+                if(WaveOut.GetCapabilities(i).ProductName == Preferences.AudioOut)
                     return i;
             }
 
@@ -177,9 +177,9 @@ namespace BlitzCards.Manager.Audio
 
         public void Dispose()
         {
-            // The device, the tracked streams and the mixer are released only when a device exists
-            // and audio is enabled. The flag below is reset in every case.
-            if(playbackDevice != null && Preferences.IsAudioEnabled)
+            // The device, the tracked streams and the mixer are released when a device exists, also
+            // after audio has been switched off. The flag below is reset in every case.
+            if(playbackDevice != null)
             {
                 playbackDevice.Stop();
                 playbackDevice.Dispose();
