@@ -36,6 +36,8 @@ namespace BlitzCards.Manager
 
         private void cardsetBackgroundWorker(object sender, DoWorkEventArgs e)
         {
+            // The handler runs for the call that hooked it, not again on a later call.
+            coboCardsWorker.DoWork -= cardsetBackgroundWorker;
             e.Result = GetQuizletRootObject(id);
         }
        
@@ -50,6 +52,7 @@ namespace BlitzCards.Manager
 
         private void searchResultsBackgroundWorker(object sender, DoWorkEventArgs e)
         {
+            coboCardsWorker.DoWork -= searchResultsBackgroundWorker;
             e.Result =  GetCoboCardsSearchResult(searchTerm);
         }
 
@@ -86,6 +89,7 @@ namespace BlitzCards.Manager
             {
                 MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream"), ex.Message), Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Hand);
             }
+            response.Close();
 
             if (tmpRsp != null && tmpRsp.stat == "ok")
             {
@@ -160,6 +164,7 @@ namespace BlitzCards.Manager
             {
                 MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream"), ex.Message), Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
+            response.Close();
 
             return tmpRsp;
         }

@@ -65,6 +65,8 @@ namespace BlitzCards.Manager
         
         private void cardsetBackgroundWorker(object sender, DoWorkEventArgs e)
         {
+            // The handler runs for the call that hooked it, not again on a later call.
+            flashcardExchangeWorker.DoWork -= cardsetBackgroundWorker;
             e.Result = GetFlashcardExchangeRootObject(id);
         }
 
@@ -85,6 +87,7 @@ namespace BlitzCards.Manager
 
         private void searchResultsBackgroundWorker(object sender, DoWorkEventArgs e)
         {
+            flashcardExchangeWorker.DoWork -= searchResultsBackgroundWorker;
             e.Result = GetFlashcardExchangeSearchResult(searchTerm);
         }
 
@@ -132,6 +135,7 @@ namespace BlitzCards.Manager
             {
                 MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream") + "\n{0}", exception.Message), Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Stop);
             }
+            httpWebResponse.Close();
             if (flashcardExchangeRootObject != null)
             {
                 // Parse Cards
@@ -144,11 +148,12 @@ namespace BlitzCards.Manager
                     card.Back = flashcardExchangeCard.answer;
                     card.Header = String.Format("{0} - {1}", flashcardExchangeCard.question, flashcardExchangeCard.answer);
                     Uri mediaUri;
+                    // A card holds one picture and one sound: the answer's are taken when the question has none.
                     if (TryGetWebUri(flashcardExchangeCard.question_image_url, out mediaUri))
                     {
                         card.Picture = new WebClient().DownloadData(mediaUri);
                     }
-                    if (TryGetWebUri(flashcardExchangeCard.answer_image_url, out mediaUri))
+                    else if (TryGetWebUri(flashcardExchangeCard.answer_image_url, out mediaUri))
                     {
                         card.Picture = new WebClient().DownloadData(mediaUri);
                     }
@@ -156,7 +161,7 @@ namespace BlitzCards.Manager
                     {
                         card.Audio = new WebClient().DownloadData(mediaUri);
                     }
-                    if (TryGetWebUri(flashcardExchangeCard.answer_audio_url, out mediaUri))
+                    else if (TryGetWebUri(flashcardExchangeCard.answer_audio_url, out mediaUri))
                     {
                         card.Audio = new WebClient().DownloadData(mediaUri);
                     }
@@ -214,6 +219,7 @@ namespace BlitzCards.Manager
             {
                 MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream"), exception.Message), Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Stop);
             }
+            httpWebResponse.Close();
             return flashcardExchangeSearchObject;
         }
 

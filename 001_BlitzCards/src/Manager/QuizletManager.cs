@@ -40,6 +40,8 @@ namespace BlitzCards.Manager
         }
         private void cardsetBackgroundWorker(object sender, DoWorkEventArgs e)
         {
+            // The handler runs for the call that hooked it, not again on a later call.
+            quizletWorker.DoWork -= cardsetBackgroundWorker;
             e.Result = GetQuizletRootObject(id);
         }
         public void GetSearchResults(string searchTerm)
@@ -51,6 +53,7 @@ namespace BlitzCards.Manager
         }
         private void searchResultsBackgroundWorker(object sender, DoWorkEventArgs e)
         {
+            quizletWorker.DoWork -= searchResultsBackgroundWorker;
             e.Result = GetQuizletSearchResult(searchTerm);
         }
         string searchTerm, id;   
@@ -85,6 +88,7 @@ namespace BlitzCards.Manager
                 MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream"), jex.Message)
                        , Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
+            response.Close();
             if (deserialize != null)
             {
                 var cards = new List<Card>();
@@ -151,6 +155,7 @@ namespace BlitzCards.Manager
                 MessageBox.Show(String.Format(Helpers.LocalizeName("Error_InternetStream"), e.Message)
                        , Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
+            response.Close();
             return result;
         }
 
