@@ -29,8 +29,14 @@ namespace BlitzFramework.Behaviours
             if (lv == null)
                 throw new ArgumentException("This property may only be used on ListViews");
 
-            lv.Loaded += lv_Loaded;
-            lv.SizeChanged += lv_SizeChanged;
+            // Stretching is switched on by true and off by false.
+            lv.Loaded -= lv_Loaded;
+            lv.SizeChanged -= lv_SizeChanged;
+            if ((bool)value)
+            {
+                lv.Loaded += lv_Loaded;
+                lv.SizeChanged += lv_SizeChanged;
+            }
             return value;
         }
 

@@ -22,13 +22,13 @@ namespace BlitzFramework.Controls
     {
         /// <summary>
         /// The numeric values match the GIF disposal codes read from frame metadata, which are cast
-        /// directly to this enum. Only Combine (0) makes MakeFrame build the next frame on top of
-        /// this one.
+        /// directly to this enum. Only Combine (1, do not dispose) makes MakeFrame build the next
+        /// frame on top of this one.
         /// </summary>
         private enum FrameDisposalMethod
         {
-            Replace = 1,
-            Combine = 0,
+            Replace = 0,
+            Combine = 1,
             RestoreBackground = 2,
             RestorePrevious = 3
         }
