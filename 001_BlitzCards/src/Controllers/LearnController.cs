@@ -74,7 +74,14 @@ namespace BlitzCards.Controllers
         void cardInitializer_DoWork(object sender, DoWorkEventArgs e)
         {
             nextCard = null;
-            e.Result = GetNextCard();
+            // The card fetched in advance is picked from the card shown: cardIndex stays that
+            // card's until the fetched one is shown.
+            lock (category)
+            {
+                int shownIndex = cardIndex;
+                e.Result = GetNextCard();
+                cardIndex = shownIndex;
+            }
         }
 
         private event EventHandler CardReady;
@@ -86,13 +93,18 @@ namespace BlitzCards.Controllers
 
         private void LearnController_CardReady(object sender, EventArgs e)
         {
-            if (nextCard != null)
+            lock (category)
             {
-                ViewModel.Card = (Card)nextCard.Clone();
-            }
-            else
-            {
-                ViewModel.Card = GetNextCard();
+                // A card fetched before the one shown was picked on the UI thread is not shown again.
+                if (nextCard != null && nextCard.ID != ViewModel.Card.ID)
+                {
+                    ViewModel.Card = (Card)nextCard.Clone();
+                }
+                else
+                {
+                    ViewModel.Card = GetNextCard();
+                }
+                cardIndex = category.Cards.IndexOf(category.Cards.First(card => card.ID == ViewModel.Card.ID));
             }
             /// Set value
             GetCardValue();
@@ -198,7 +210,7 @@ namespace BlitzCards.Controllers
         /// </summary>
         void MoveBackCard_Completed(object sender, EventArgs e)
         {
-            /// cardIndex already belongs to the card fetched in advance
+            /// The fetch in advance may be moving cardIndex on its thread: the number comes from the card shown
             ViewModel.CardNumber = category.Cards.IndexOf(category.Cards.First(card => card.ID == ViewModel.Card.ID)) + 1;
             ViewModel.IsFeedbackEnabled = true;
         }

@@ -32,6 +32,7 @@ namespace BlitzCards.Controllers
         private Card actualCard;
         private int countcorrectAnswers;
         private int countwrongAnswers;
+        private bool isAnswered;
         private BlitzStats.Statistics entities = SystemContainer.StatisticsEntities;
         private int training = -1; 
 
@@ -97,6 +98,7 @@ namespace BlitzCards.Controllers
             }
 
             var test = GetNextTest();
+            isAnswered = false;
             test.TestResult += new TestResultEventHandler(test_TestResult);
             ViewModel.TestComponentView = test as UserControl;
 
@@ -155,6 +157,11 @@ namespace BlitzCards.Controllers
 
         private void test_TestResult(object sender, bool isCorrect, Card testedCard)
         {
+            // An answer and the timeout queued at the same moment count once: the first of them.
+            if (isAnswered)
+                return;
+            isAnswered = true;
+
             if (Preferences.isTimer)
             {
                 timer.Stop();

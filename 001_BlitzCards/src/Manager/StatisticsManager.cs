@@ -153,7 +153,9 @@ namespace BlitzCards.Manager
                 {
                     var weakToList = weakestOrdered.ToList();
                     weakToList.Remove(weakToList.Find(x => x.Card == notAllowedCard.ID));
-                    return category.Cards.First(card => card.ID == weakToList.First().Card);
+                    // With no other card in the list, the weakest is the not-allowed card itself.
+                    if (weakToList.Count > 0)
+                        return category.Cards.First(card => card.ID == weakToList.First().Card);
                 }
                 return category.Cards.First(card => card.ID == weakestOrdered.First().Card);
             }

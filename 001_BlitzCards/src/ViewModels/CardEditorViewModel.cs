@@ -30,6 +30,11 @@ namespace BlitzCards.ViewModels
             get { return card; }
             set
             {
+                // The card before it no longer forwards its edits.
+                if (card != null)
+                {
+                    card.PropertyChanged -= new PropertyChangedEventHandler(card_PropertyChanged);
+                }
                 card = value;
 
                 // Subscribes only when the new card is non-null; assigning null just stores the
@@ -113,7 +118,7 @@ namespace BlitzCards.ViewModels
             set
             {
                 imageFile = value;
-                OnPropertyChanged("ImageFile");
+                OnPropertyChanged("Imagefile");
             }
         }
 

@@ -1281,7 +1281,10 @@ namespace BlitzCards.ViewModels
             set
             {
                 isSmallFont = value;
-                isMediumFont = isBigFont = !value;
+                // Only the size chosen clears the others; the radio group's clearing of the old one
+                // leaves them as they are.
+                if (value)
+                    isMediumFont = isBigFont = false;
                 OnPropertyChanged("IsSmallFont");
             }
         }
@@ -1296,7 +1299,8 @@ namespace BlitzCards.ViewModels
             set
             {
                 isMediumFont = value;
-                isSmallFont = isBigFont = !value;
+                if (value)
+                    isSmallFont = isBigFont = false;
                 OnPropertyChanged("IsMediumFont");
             }
         }
@@ -1311,7 +1315,8 @@ namespace BlitzCards.ViewModels
             set
             {
                 isBigFont = value;
-                isMediumFont = isSmallFont = !value;
+                if (value)
+                    isMediumFont = isSmallFont = false;
                 OnPropertyChanged("IsBigFont");
             }
         }
