@@ -11,7 +11,7 @@ using BlitzCards.ViewModels;
 namespace BlitzCards.Views
 {
     /// <summary>
-    /// Interaction logic for CardEditor.General.xaml: a card editor with rich text on both sides.
+    /// Interaction logic for GeneralCardEditor.xaml: a card editor with rich text on both sides.
     /// </summary>
     public partial class GeneralCardEditor : CardEditor
     {

@@ -3,7 +3,7 @@ using BlitzFramework.Presentation;
 namespace BlitzCards.Views
 {
   /// <summary>
-  /// Interaction logic for ImportView.CoboCards.xaml
+  /// Interaction logic for ImportCoboCardsView.xaml
   /// </summary>
   public partial class ImportCoboCardsView : WindowViewBase
   {

@@ -7,7 +7,7 @@ using System.Windows.Ink;
 namespace BlitzCards.Views
 {
     /// <summary>
-    /// Interaction logic for CardEditor.Vocabulary.xaml
+    /// Interaction logic for VocabularyCardEditor.xaml
     /// </summary>
     public partial class VocabularyCardEditor : CardEditor
     {
