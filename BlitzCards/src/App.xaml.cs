@@ -27,7 +27,7 @@ namespace BlitzCards
             SystemContainer.RecentFileManager = new RecentFileManager();
             SystemContainer.XmlManager = new XmlManager();
             SystemContainer.SpeechManager = new SpeechManager();
-            SystemContainer.Audio = new nAudioManager();
+            SystemContainer.Audio = new NAudioManager();
 
             if (!PreferencesManager.LoadApplicationData())
             {

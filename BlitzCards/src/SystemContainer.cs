@@ -17,7 +17,7 @@ namespace BlitzCards
         public static Preferences Preferences { get; set; }
         public static RecentFileManager RecentFileManager { get; set; }
         public static XmlManager XmlManager { get; set; }
-        public static nAudioManager Audio { get; set; }
+        public static NAudioManager Audio { get; set; }
         public static SpeechManager SpeechManager { get; set; }
         public static Statistics StatisticsEntities { get; set; }
         public static MainWindow MainWindow { get; set; }

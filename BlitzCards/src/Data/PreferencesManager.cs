@@ -71,12 +71,12 @@ namespace BlitzCards.Data
                     property.SetValue(null, Convert.ChangeType(element.Value, property.PropertyType, System.Globalization.CultureInfo.InvariantCulture));
             }
 
-            var brushes = new BrushConverter();
-            Preferences.cardFrontBackground = (SolidColorBrush)brushes.ConvertFromString(Preferences.CardFrontBackgroundColor);
-            Preferences.cardBackBackground = (SolidColorBrush)brushes.ConvertFromString(Preferences.CardBackBackgroundColor);
-            Preferences.cardText = (SolidColorBrush)brushes.ConvertFromString(Preferences.CardTextColor);
-            Preferences.cardBorder = (SolidColorBrush)brushes.ConvertFromString(Preferences.CardBorderColor);
-            Preferences.cardPictureBackground = (SolidColorBrush)brushes.ConvertFromString(Preferences.CardPictureBackgroundColor);
+            var brushConverter = new BrushConverter();
+            Preferences.cardFrontBackground = (SolidColorBrush)brushConverter.ConvertFromString(Preferences.CardFrontBackgroundColor);
+            Preferences.cardBackBackground = (SolidColorBrush)brushConverter.ConvertFromString(Preferences.CardBackBackgroundColor);
+            Preferences.cardText = (SolidColorBrush)brushConverter.ConvertFromString(Preferences.CardTextColor);
+            Preferences.cardBorder = (SolidColorBrush)brushConverter.ConvertFromString(Preferences.CardBorderColor);
+            Preferences.cardPictureBackground = (SolidColorBrush)brushConverter.ConvertFromString(Preferences.CardPictureBackgroundColor);
             XElement font = root.Element("Font");
             Preferences.cardFont = font != null ? new FontFamily(font.Value) : System.Windows.SystemFonts.StatusFontFamily;
 

@@ -89,8 +89,7 @@ namespace BlitzCards.Manager
                 // The DirectSound device is looked up by its description and opened by its Guid; with
                 // no match the default device is used, as GetDeviceNumberWaveOutput does for WaveOut.
                 DirectSoundDeviceInfo device = GetDeviceDirectSoundOutput();
-                DirectSoundOut dd = new DirectSoundOut(device != null ? device.Guid : DirectSoundOut.DSDEVID_DefaultPlayback, Preferences.Latency);
-                playbackDevice = dd;
+                playbackDevice = new DirectSoundOut(device != null ? device.Guid : DirectSoundOut.DSDEVID_DefaultPlayback, Preferences.Latency);
 
                 return playbackDevice;
             }
@@ -183,8 +182,8 @@ namespace BlitzCards.Manager
             // sounds can overlap; inputs are not removed before Dispose.
             new Thread(new ThreadStart(delegate()
             {
-                WaveStream mainOutputStream = new Mp3FileReader(filename);
-                WaveChannel32 input = new WaveChannel32(mainOutputStream);
+                WaveStream mp3Reader = new Mp3FileReader(filename);
+                WaveChannel32 input = new WaveChannel32(mp3Reader);
                 ready.WaitOne();
                 // Loads on other threads add to the same list and mixer one at a time.
                 lock (waves)
@@ -273,9 +272,7 @@ namespace BlitzCards.Manager
             // CloseFile releases; SampleChannel turns it into float samples, and
             // SampleToWaveProvider turns those back into a wave provider for Init.
             WaveStream inputStream = CreateInputStream(fileName);
-            SampleChannel sampleChannel = new SampleChannel(inputStream);
-            
-            this.sampleChannel = sampleChannel;
+            sampleChannel = new SampleChannel(inputStream);
 
             playbackDevice.Init(new SampleToWaveProvider(sampleChannel));
         }
@@ -307,9 +304,7 @@ namespace BlitzCards.Manager
 
         public static WaveStream OpenWavStream(string fileName)
         {
-            WaveStream readerStream = new WaveFileReader(fileName);
-
-            return readerStream;
+            return new WaveFileReader(fileName);
         }
         #endregion
 

@@ -38,7 +38,7 @@ namespace BlitzCards.Manager
         {
             // The handler runs for the call that hooked it, not again on a later call.
             coboCardsWorker.DoWork -= cardsetBackgroundWorker;
-            e.Result = GetQuizletRootObject(id);
+            e.Result = GetCoboCardsRootObject(id);
         }
        
 
@@ -58,11 +58,10 @@ namespace BlitzCards.Manager
 
         private HttpWebRequest GetWebRequest(Uri uri)
         {
-            HttpWebRequest webRequest = (HttpWebRequest)System.Net.WebRequest.Create(uri);
-            return webRequest;
+            return (HttpWebRequest)System.Net.WebRequest.Create(uri);
         }
 
-        public List<Card> GetQuizletRootObject(string id)
+        public List<Card> GetCoboCardsRootObject(string id)
         {
             Uri uri = new Uri(ConfigurationManager.AppSettings["CoboCardsApi"] + "?api_key=YOUR_API_KEY&set_id=" + id + "&method=cc.pool.getCards");
             HttpWebRequest webRequest = null;
@@ -80,10 +79,10 @@ namespace BlitzCards.Manager
             WebResponse response = webRequest.GetResponse();
 
             // Fehler in XML abfangen
-            Data.Other.CoboCards.Set.rsp tmpRsp = null;
+            Data.Other.CoboCards.Set.rsp result = null;
             try
             {
-                tmpRsp = (BlitzCards.Data.Other.CoboCards.Set.rsp)deserializer.Deserialize(response.GetResponseStream());
+                result = (BlitzCards.Data.Other.CoboCards.Set.rsp)deserializer.Deserialize(response.GetResponseStream());
             }
             catch (Exception ex)
             {
@@ -91,24 +90,24 @@ namespace BlitzCards.Manager
             }
             response.Close();
 
-            if (tmpRsp != null && tmpRsp.stat == "ok")
+            if (result != null && result.stat == "ok")
             {
-                List<Card> tmpResult = new List<Card>();
+                List<Card> cards = new List<Card>();
                 int i = 0;
-                foreach (var set in tmpRsp.cards)
+                foreach (var coboCardsCard in result.cards)
                 {                    
                     Card card = new Card();
-                    card.Front = set.title;
-                    card.Back = set.content;
-                    card.Header = set.title + " - " + set.content;
+                    card.Front = coboCardsCard.title;
+                    card.Back = coboCardsCard.content;
+                    card.Header = coboCardsCard.title + " - " + coboCardsCard.content;
                     i++;
 
                     try
                     {
-                        if (set.images != null)
+                        if (coboCardsCard.images != null)
                         {
                             WebClient wc = new WebClient();
-                            card.Picture = wc.DownloadData(set.images[0].url);
+                            card.Picture = wc.DownloadData(coboCardsCard.images[0].url);
                         }
                     }
                     catch 
@@ -116,12 +115,12 @@ namespace BlitzCards.Manager
 
                     }
 
-                    coboCardsWorker.ReportProgress(((i * 100) / tmpRsp.cards.Count()));
+                    coboCardsWorker.ReportProgress(((i * 100) / result.cards.Count()));
                     
-                    tmpResult.Add(card);
+                    cards.Add(card);
                 }
                 
-                return tmpResult;
+                return cards;
             }
 
             return null;
@@ -155,10 +154,10 @@ namespace BlitzCards.Manager
             }
 
             // Fehler in Stream abfangen
-            BlitzCards.Data.Other.CoboCards.Search.rsp tmpRsp = null;
+            BlitzCards.Data.Other.CoboCards.Search.rsp result = null;
             try
             {
-                tmpRsp = (BlitzCards.Data.Other.CoboCards.Search.rsp)deserializer.Deserialize(response.GetResponseStream());
+                result = (BlitzCards.Data.Other.CoboCards.Search.rsp)deserializer.Deserialize(response.GetResponseStream());
             }
             catch (Exception ex)
             {
@@ -166,7 +165,7 @@ namespace BlitzCards.Manager
             }
             response.Close();
 
-            return tmpRsp;
+            return result;
         }
     }
 }

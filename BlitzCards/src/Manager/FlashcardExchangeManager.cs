@@ -97,8 +97,7 @@ namespace BlitzCards.Manager
 
         private HttpWebRequest GetWebRequest(Uri uri)
         {
-            var httpWebRequest = (HttpWebRequest)WebRequest.Create(uri);
-            return httpWebRequest;
+            return (HttpWebRequest)WebRequest.Create(uri);
         }
 
         private static bool TryGetWebUri(string url, out Uri uri)
@@ -139,7 +138,7 @@ namespace BlitzCards.Manager
             if (flashcardExchangeRootObject != null)
             {
                 // Parse Cards
-                var newCard = new List<Card>();
+                var cards = new List<Card>();
                 int index = 0;
                 foreach (var flashcardExchangeCard in flashcardExchangeRootObject.results.flashcards)
                 {
@@ -167,9 +166,9 @@ namespace BlitzCards.Manager
                     }
                     index++;
                     flashcardExchangeWorker.ReportProgress(index * 100 / flashcardExchangeRootObject.results.flashcards.Count());
-                    newCard.Add(card);
+                    cards.Add(card);
                 }
-                return newCard;
+                return cards;
             }
             else
             {

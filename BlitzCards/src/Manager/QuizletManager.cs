@@ -59,8 +59,7 @@ namespace BlitzCards.Manager
         string searchTerm, id;   
         HttpWebRequest GetWebRequest(Uri uri)
         {
-            HttpWebRequest request = (HttpWebRequest)WebRequest.Create(uri);
-            return request;
+            return (HttpWebRequest)WebRequest.Create(uri);
         }
         public List<Card> GetQuizletRootObject(string id)
         {
@@ -78,10 +77,10 @@ namespace BlitzCards.Manager
             }
             DataContractJsonSerializer serializer = new DataContractJsonSerializer(typeof(QuizletRootObject));
             WebResponse response = request.GetResponse();
-            QuizletRootObject deserialize = null;
+            QuizletRootObject quizletRootObject = null;
             try
             {
-                deserialize = (QuizletRootObject)serializer.ReadObject(response.GetResponseStream());
+                quizletRootObject = (QuizletRootObject)serializer.ReadObject(response.GetResponseStream());
             }
             catch (Exception jex)
             {
@@ -89,11 +88,11 @@ namespace BlitzCards.Manager
                        , Helpers.LocalizeName("Error_Caption_InternetStream"), MessageBoxButton.OK, MessageBoxImage.Error);
             }
             response.Close();
-            if (deserialize != null)
+            if (quizletRootObject != null)
             {
                 var cards = new List<Card>();
                 var count = 0;
-                foreach (QuizletTerm term in deserialize.terms)
+                foreach (QuizletTerm term in quizletRootObject.terms)
                 {
                     var card = new Card();
                     card.Front = term.term;
@@ -104,7 +103,7 @@ namespace BlitzCards.Manager
                     {
                         card.Picture = new WebClient().DownloadData(term.image.url);
                     }
-                    quizletWorker.ReportProgress((count * 100) / deserialize.terms.Count());
+                    quizletWorker.ReportProgress((count * 100) / quizletRootObject.terms.Count());
                     cards.Add(card);
                 }
                 return cards;

@@ -40,10 +40,10 @@ namespace BlitzCards.Manager
             /// Talk the content of the field back.
             if (Preferences.SpeakBack)
             {
-                object convertedFront = converter.Convert(toSay.Back, typeof(string), null, null);
-                if (convertedFront != null)
+                object convertedBack = converter.Convert(toSay.Back, typeof(string), null, null);
+                if (convertedBack != null)
                 {
-                    spoken += convertedFront.ToString();
+                    spoken += convertedBack.ToString();
                 }
             }
             /// Speak it.

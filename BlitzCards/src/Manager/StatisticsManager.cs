@@ -43,8 +43,8 @@ namespace BlitzCards.Manager
             {
                 if (Preferences.IsStatisticsLimitDays)
                 {
-                    DateTime Max = DateTime.Now - new TimeSpan(Preferences.StatisticsDaysLimitation, 0, 0, 0);
-                    Resize(Max);
+                    DateTime maxDate = DateTime.Now - new TimeSpan(Preferences.StatisticsDaysLimitation, 0, 0, 0);
+                    Resize(maxDate);
                 }
 
                 if (Preferences.IsStatisticsLimitSize)
@@ -96,15 +96,15 @@ namespace BlitzCards.Manager
             Statistics db = SystemContainer.StatisticsEntities;
             var categoryStatistics = db.StatisticsData.Where(entry => entry.CategoryID == category.ID);
 
-            var allVisitedCard = (from entry in categoryStatistics
-                                  orderby entry.TimeStamp
-                                  select entry.CardID).Distinct();
-            HashSet<string> resultHashes = new HashSet<string>(allVisitedCard);
+            var allVisitedCardIds = (from entry in categoryStatistics
+                                     orderby entry.TimeStamp
+                                     select entry.CardID).Distinct();
+            HashSet<string> visitedCardIds = new HashSet<string>(allVisitedCardIds);
             // The rows of deleted cards stay in the database: only the cards still in the category count.
-            resultHashes.IntersectWith(category.Cards.Select(card => card.ID));
+            visitedCardIds.IntersectWith(category.Cards.Select(card => card.ID));
 
             #region check if never visited card can choosen
-            if (resultHashes.Count < category.Cards.Count)
+            if (visitedCardIds.Count < category.Cards.Count)
             {
                 // just pick a never visited card
                 string notAllowedId = "";
@@ -112,7 +112,7 @@ namespace BlitzCards.Manager
                     notAllowedId = notAllowedCard.ID;
 
                 var neverVisited = from entry in category.Cards
-                                   where entry.ID != notAllowedId && !resultHashes.Contains(entry.ID)
+                                   where entry.ID != notAllowedId && !visitedCardIds.Contains(entry.ID)
                                    select entry;
 
                 int neverVisitedCount = neverVisited.Count();
@@ -121,9 +121,7 @@ namespace BlitzCards.Manager
                 {
                     Random rd = new Random();
                     List<Card> resultList = neverVisited.ToList();
-                    int rdResult = rd.Next(0, neverVisitedCount);
-
-                    return resultList[rdResult];
+                    return resultList[rd.Next(0, neverVisitedCount)];
                 }
             } 
             #endregion
@@ -141,9 +139,9 @@ namespace BlitzCards.Manager
                 statisticsDataSize = 100;
 
             var weakest = from entry in statisticsData.Take(statisticsDataSize).ToList()
-                          where resultHashes.Contains(entry.CardID)
+                          where visitedCardIds.Contains(entry.CardID)
                           group entry by entry.CardID into g
-                          select new { Card = g.Key, Average = g.Average(entry => entry.Value) };
+                          select new { CardID = g.Key, Average = g.Average(entry => entry.Value) };
 
             if (weakest.Count() > 0)
             {
@@ -152,12 +150,12 @@ namespace BlitzCards.Manager
                 if (notAllowedCard != null)
                 {
                     var weakToList = weakestOrdered.ToList();
-                    weakToList.Remove(weakToList.Find(x => x.Card == notAllowedCard.ID));
+                    weakToList.Remove(weakToList.Find(x => x.CardID == notAllowedCard.ID));
                     // With no other card in the list, the weakest is the not-allowed card itself.
                     if (weakToList.Count > 0)
-                        return category.Cards.First(card => card.ID == weakToList.First().Card);
+                        return category.Cards.First(card => card.ID == weakToList.First().CardID);
                 }
-                return category.Cards.First(card => card.ID == weakestOrdered.First().Card);
+                return category.Cards.First(card => card.ID == weakestOrdered.First().CardID);
             }
 
             return category.Cards.First();

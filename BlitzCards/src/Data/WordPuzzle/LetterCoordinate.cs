@@ -41,8 +41,8 @@ namespace BlitzCards.Data.WordPuzzle
         {
             if (obj is LetterCoordinate)
             {
-                LetterCoordinate mySelf = (LetterCoordinate)obj;
-                return mySelf.X == X && mySelf.Y == Y;
+                LetterCoordinate other = (LetterCoordinate)obj;
+                return other.X == X && other.Y == Y;
             }
             else
             {

@@ -12,7 +12,7 @@ using NAudio.Wave;
 
 namespace BlitzCards.Manager.Audio
 {
-    public class nAudioManager : IDisposable
+    public class NAudioManager : IDisposable
     {
         /// <summary>
         /// Maps each file path, or the fixed key "Speech" for streamed audio, to its channel in the
@@ -22,7 +22,7 @@ namespace BlitzCards.Manager.Audio
         private WaveMixerStream32 mixer;
         private bool isInitialized = false;
 
-        public nAudioManager()
+        public NAudioManager()
         {
         }
 
@@ -142,8 +142,7 @@ namespace BlitzCards.Manager.Audio
         		Preferences.IsAudioEnabled = false;
         		return null;
         	}
-        	var dso = new NAudio.Wave.DirectSoundOut(device.Guid, Preferences.Latency);
-        	playbackDevice = dso;
+        	playbackDevice = new NAudio.Wave.DirectSoundOut(device.Guid, Preferences.Latency);
         	return playbackDevice;
         }
 
