@@ -12,7 +12,7 @@ namespace BlitzCards.Controllers
     {
         public ImportController(Window owner) : base(owner) 
         {
-            ((Window)this.View).ShowDialog();
+            this.View.ShowDialog();
         }
 
         public override ImportView CreateView()
@@ -32,7 +32,7 @@ namespace BlitzCards.Controllers
 
         void vm_Cancel(object sender, EventArgs e)
         {
-            ((Window)View).Close();
+            View.Close();
         }
 
         void vm_Ok(object sender, EventArgs e)

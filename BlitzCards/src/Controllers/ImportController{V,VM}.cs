@@ -30,8 +30,8 @@ namespace BlitzCards.Controllers
 
         private void vm_NewCategory(object sender, EventArgs e)
         {
-            CategoryEditorController CategoryEditorController = new CategoryEditorController(View);
-            CardCategory newCategory = CategoryEditorController.ShowEditor();
+            CategoryEditorController categoryEditor = new CategoryEditorController(View);
+            CardCategory newCategory = categoryEditor.ShowEditor();
 
             if (newCategory != null)
             {
@@ -101,7 +101,7 @@ namespace BlitzCards.Controllers
             ViewModel.IsIndeterminate = true;
             ViewModel.IsBusy = Visibility.Collapsed;
             ViewModel.IsClosingEnabled = true;
-            (View as Window).Close();
+            View.Close();
         }
 
         private void vm_Cancel(object sender, EventArgs e)

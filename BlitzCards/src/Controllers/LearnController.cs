@@ -130,12 +130,12 @@ namespace BlitzCards.Controllers
         {
             if (Preferences.IsStatisticsEnabled)
             {
-                var average = from entry in SystemContainer.StatisticsEntities.StatisticsData
-                              where entry.CardID == ViewModel.Card.ID
-                              select entry.Value;
-                if (average.Count() > 0)
+                var values = from entry in SystemContainer.StatisticsEntities.StatisticsData
+                             where entry.CardID == ViewModel.Card.ID
+                             select entry.Value;
+                if (values.Count() > 0)
                 {
-                    ViewModel.CardLearnAverage = average.ToList().Average();
+                    ViewModel.CardLearnAverage = values.ToList().Average();
                 }
                 else
                 {

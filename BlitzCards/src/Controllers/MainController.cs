@@ -216,17 +216,17 @@ namespace BlitzCards.Controllers
             ViewModel.TestVisibility = Visibility.Visible;
 
             WordPuzzleController wpc = new WordPuzzleController(ViewModel.SelectedCategory);
-            wpc.CancelTest += new EventHandler(lc_CancelTest);
+            wpc.CancelTest += new EventHandler(wpc_CancelTest);
             ViewModel.TestView = wpc.GetTestWorkspace();
 
             ViewModel.IsCollapsed = true;
         }
 
-        void lc_CancelTest(object sender, EventArgs e)
+        void wpc_CancelTest(object sender, EventArgs e)
         {
             ViewModel.TestVisibility = Visibility.Collapsed;
             ViewModel.TestView = null;
-            (sender as WordPuzzleController).CancelTest -= new EventHandler(lc_CancelTest);
+            (sender as WordPuzzleController).CancelTest -= new EventHandler(wpc_CancelTest);
             ViewModel.IsCollapsed = false;
         }
 
@@ -486,12 +486,12 @@ namespace BlitzCards.Controllers
                  break;
 
                 case CardStyle.Vocabulary:
-                    ListViewVocabulary view2 = new ListViewVocabulary();
-                    view2.DataContext = ViewModel;
-                    view2.ListBox.ItemsSource = ViewModel.CardCollectionView;
+                    ListViewVocabulary vocabularyView = new ListViewVocabulary();
+                    vocabularyView.DataContext = ViewModel;
+                    vocabularyView.ListBox.ItemsSource = ViewModel.CardCollectionView;
 
-                    dataTemplate = view2.ListBox.ItemTemplate;
-                    items = view2.ListBox.Items;
+                    dataTemplate = vocabularyView.ListBox.ItemTemplate;
+                    items = vocabularyView.ListBox.Items;
                     break;
             }
 
@@ -504,9 +504,9 @@ namespace BlitzCards.Controllers
 
             ViewModel.TestVisibility = Visibility.Visible;
 
-            LearnController tc = new LearnController(ViewModel.SelectedCategory);
-            tc.CancelLearn += new EventHandler(lc_CancelLearn);
-            ViewModel.TestView = tc.GetLearnWorkspace();
+            LearnController lc = new LearnController(ViewModel.SelectedCategory);
+            lc.CancelLearn += new EventHandler(lc_CancelLearn);
+            ViewModel.TestView = lc.GetLearnWorkspace();
 
             ViewModel.IsCollapsed = true;
         }

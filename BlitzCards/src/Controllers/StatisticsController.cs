@@ -51,26 +51,26 @@ namespace BlitzCards.Controllers
             List<IdContainer> categories = new List<IdContainer>();
             List<IdContainer> cards = new List<IdContainer>();
 
-            IdContainer none = new IdContainer();
-            none.ID = System.Guid.Empty.ToString();
-            none.Title = "*";
-            categories.Add(none);
-            cards.Add(none);
+            IdContainer all = new IdContainer();
+            all.ID = System.Guid.Empty.ToString();
+            all.Title = "*";
+            categories.Add(all);
+            cards.Add(all);
 
 
             var statistics = from data in SystemContainer.StatisticsEntities.StatisticsData
                              where SystemContainer.DataManager.ID == data.DatabaseID
                              orderby data.TimeStamp
                              select data;
-            var statistics2 = from data in SystemContainer.StatisticsEntities.StatisticsData
-                             where SystemContainer.DataManager.ID == data.DatabaseID
-                             orderby data.TimeStamp descending 
-                             select data;
+            var statisticsDescending = from data in SystemContainer.StatisticsEntities.StatisticsData
+                                       where SystemContainer.DataManager.ID == data.DatabaseID
+                                       orderby data.TimeStamp descending 
+                                       select data;
             
 
             if (statistics.Count() > 0)
             {
-                vm.MaximumDate = statistics2.First().TimeStamp;
+                vm.MaximumDate = statisticsDescending.First().TimeStamp;
                 vm.MinimumDate = statistics.First().TimeStamp;
                 vm.SelectedDateMinimum = vm.MinimumDate;
                 vm.SelectedDateMaximum = vm.MaximumDate;

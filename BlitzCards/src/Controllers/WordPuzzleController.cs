@@ -174,9 +174,8 @@ namespace BlitzCards.Controllers
                 var element = (FrameworkElement)sender;
                 var position = e.GetPosition((IInputElement)sender);
                 var startPosition = new LetterCoordinate((int)(position.X / element.ActualWidth * _letterBoard.Width), (int)(position.Y / element.ActualHeight * _letterBoard.Height));
-                Direction dir = Direction.LeftToRight;
 
-                _selection = new WordPlacement(new Word("A", "", ""), startPosition, dir, _letterBoard);
+                _selection = new WordPlacement(new Word("A", "", ""), startPosition, Direction.LeftToRight, _letterBoard);
                 _selection.IsSolved = true;
                 _selection.IsSelected = true;
                 _selection.Visibility = Visibility.Collapsed;
@@ -192,11 +191,11 @@ namespace BlitzCards.Controllers
                 var position = e.GetPosition((IInputElement)sender);
                 var endPosition = new LetterCoordinate((int)(position.X / element.ActualWidth * _letterBoard.Width), (int)(position.Y / element.ActualHeight * _letterBoard.Height));
 
-                var h = Math.Sqrt(Math.Pow(endPosition.X - _selection.StartPosition.X, 2) + Math.Pow(endPosition.Y - _selection.StartPosition.Y, 2));
+                var length = Math.Sqrt(Math.Pow(endPosition.X - _selection.StartPosition.X, 2) + Math.Pow(endPosition.Y - _selection.StartPosition.Y, 2));
 
                 Direction directionValue = Direction.None;
 
-                if (Math.Abs(endPosition.X - _selection.StartPosition.X) > h / 2)
+                if (Math.Abs(endPosition.X - _selection.StartPosition.X) > length / 2)
                 {
                     if (endPosition.X > _selection.StartPosition.X)
                         directionValue |= Direction.LeftToRight;
@@ -204,7 +203,7 @@ namespace BlitzCards.Controllers
                         directionValue |= Direction.RightToLeft;
                 }
 
-                if (Math.Abs(endPosition.Y - _selection.StartPosition.Y) > h / 2)
+                if (Math.Abs(endPosition.Y - _selection.StartPosition.Y) > length / 2)
                 {
                     if (endPosition.Y > _selection.StartPosition.Y)
                         directionValue |= Direction.UpDown;
@@ -213,12 +212,11 @@ namespace BlitzCards.Controllers
                 }
 
                 if ((directionValue & Direction.Vertical) != Direction.None && (directionValue & Direction.Horizontal) != Direction.None)
-                    h /= 1.4142;
+                    length /= 1.4142;
 
                 _selection.Direction = directionValue;
-                _selection.Word.Text = new string('?', (int)h + 1);
-                var viewSource = CollectionViewSource.GetDefaultView(_letterBoard.Words);
-                viewSource.Refresh();
+                _selection.Word.Text = new string('?', (int)length + 1);
+                CollectionViewSource.GetDefaultView(_letterBoard.Words).Refresh();
             }
         }
 

@@ -24,13 +24,12 @@ namespace BlitzCards.Controllers.Import
             ViewModel.IsBusy = Visibility.Collapsed;
             ViewModel.IsIndeterminate = true;
             /// Show View
-            (View as Window).ShowDialog();
+            View.ShowDialog();
         }
 
         public override ImportCoboCardsView CreateView()
         {
-            ImportCoboCardsView view = new ImportCoboCardsView();
-            return view;
+            return new ImportCoboCardsView();
         }
 
         protected override void vm_Ok(object sender, EventArgs e)
