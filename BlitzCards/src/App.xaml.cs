@@ -37,9 +37,9 @@ namespace BlitzCards
             Directory.CreateDirectory(Preferences.WorkDir);
 
             // LINQ to SQL does not expand |DataDirectory|: the context gets the database file's full path in the work folder.
-            var statistics = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["Statistics"].ConnectionString);
-            statistics.AttachDBFilename = Path.GetFullPath(statistics.AttachDBFilename.Replace("|DataDirectory|", Preferences.WorkDir));
-            SystemContainer.StatisticsEntities = new Statistics(statistics.ConnectionString);
+            var connectionBuilder = new SqlConnectionStringBuilder(ConfigurationManager.ConnectionStrings["Statistics"].ConnectionString);
+            connectionBuilder.AttachDBFilename = Path.GetFullPath(connectionBuilder.AttachDBFilename.Replace("|DataDirectory|", Preferences.WorkDir));
+            SystemContainer.StatisticsEntities = new Statistics(connectionBuilder.ConnectionString);
             if (!SystemContainer.StatisticsEntities.DatabaseExists())
             {
                 SystemContainer.StatisticsEntities.CreateDatabase();

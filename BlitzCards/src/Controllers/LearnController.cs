@@ -161,7 +161,7 @@ namespace BlitzCards.Controllers
         {
             LearnViewModel vm = new LearnViewModel();
             vm.PlayAudioEvent += new EventHandler(vm_PlayAudioEvent);
-            vm.CancelTestEvent += new EventHandler(vm_CancelTestEvent);
+            vm.CancelLearnEvent += new EventHandler(vm_CancelLearnEvent);
             vm.TurnCardEvent += new EventHandler(vm_TurnCardEvent);
             vm.FeedbackEvent += new LearnFeedbackEventHandler(vm_FeedbackEvent);
             return vm;
@@ -235,7 +235,7 @@ namespace BlitzCards.Controllers
         /// <summary>
         /// Learning has been canceled.
         /// </summary>
-        void vm_CancelTestEvent(object sender, EventArgs e)
+        void vm_CancelLearnEvent(object sender, EventArgs e)
         {
             SystemContainer.Audio.Stop(Preferences.WorkDir + "\\" + ViewModel.Card.ID + ".mp3");
             View.MoveAwayCard.Stop();

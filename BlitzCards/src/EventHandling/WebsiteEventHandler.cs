@@ -1,4 +1,4 @@
 namespace BlitzCards.EventHandling
 {
-    public delegate void WebsiteEventHandler(object sender, string url);
+    public delegate void WebsiteEventHandler(object sender, string id);
 }

@@ -116,7 +116,7 @@ namespace BlitzCards.ViewModels
         public ICommand Feedback { get; protected set; }
 
         public event EventHandler PlayAudioEvent;
-        public event EventHandler CancelTestEvent;
+        public event EventHandler CancelLearnEvent;
         public event EventHandler TurnCardEvent;
         public event LearnFeedbackEventHandler FeedbackEvent;
 
@@ -130,9 +130,9 @@ namespace BlitzCards.ViewModels
 
         public void OnCancel(object commandParameter)
         {
-            if (CancelTestEvent != null)
+            if (CancelLearnEvent != null)
             {
-                CancelTestEvent(this, EventArgs.Empty);
+                CancelLearnEvent(this, EventArgs.Empty);
             }
         }
 

@@ -1019,11 +1019,11 @@ namespace BlitzCards.ViewModels
       {
          if (commandParameter != null && commandParameter.ToString() != string.Empty)
          {
-            int n = int.Parse(commandParameter.ToString());
+            int testType = int.Parse(commandParameter.ToString());
 
             if (TrainingEvent != null)
             {
-               TrainingEvent(this, n);
+               TrainingEvent(this, testType);
             }
          }
          else

@@ -1043,17 +1043,17 @@ namespace BlitzCards.ViewModels
             IsShowTitle = Preferences.isShowTitle;
             IsFx = Preferences.IsFX;
 
-            var sl = SystemContainer.SpeechManager.GetVoices();
-            List<string> sOutput = new List<string>();
-            foreach (var Voice in sl)
+            var voices = SystemContainer.SpeechManager.GetVoices();
+            List<string> voiceNames = new List<string>();
+            foreach (var voice in voices)
             {
-                if (Voice.Enabled)
+                if (voice.Enabled)
                 {
-                    sOutput.Add(Voice.VoiceInfo.Name);
+                    voiceNames.Add(voice.VoiceInfo.Name);
                 }
             }
 
-            SpeechOuts = sOutput;
+            SpeechOuts = voiceNames;
             SpeechOut = Preferences.SpeechOut;
             IsAudioTTSEnabled = Preferences.IsAudioTTSEnabled;
             SpeakBack = Preferences.SpeakBack;
@@ -1245,10 +1245,10 @@ namespace BlitzCards.ViewModels
                     brushes = new List<SolidColorBrushComboBoxItem>();
                     foreach (PropertyInfo prop in typeof(Brushes).GetProperties())
                     {
-                        SolidColorBrushComboBoxItem m = new SolidColorBrushComboBoxItem();
-                        m.Brush = (SolidColorBrush)prop.GetValue(null, null);
-                        m.Name = prop.Name;
-                        brushes.Add(m);
+                        SolidColorBrushComboBoxItem item = new SolidColorBrushComboBoxItem();
+                        item.Brush = (SolidColorBrush)prop.GetValue(null, null);
+                        item.Name = prop.Name;
+                        brushes.Add(item);
                     }
                 }
                 return brushes;
