@@ -20,7 +20,7 @@ namespace BlitzCards.Views
 
         private void ListViewGeneral_Loaded(object sender, RoutedEventArgs e)
         {
-            itemsViewScrollViewer = WpfHelpers.GetScrollViewer((DependencyObject)this.ItemsView);
+            itemsViewScrollViewer = WpfHelpers.GetScrollViewer(this.ItemsView);
         }
 
         public ItemsControl ItemsView

@@ -28,19 +28,19 @@ namespace BlitzCards.Views
 
         public static void IsInvalidateChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            PleaseWaitView statusBarItem = d as PleaseWaitView;
-            if (statusBarItem != null)
+            PleaseWaitView view = d as PleaseWaitView;
+            if (view != null)
             {
-                statusBarItem.ProgressBar.IsIndeterminate = (Boolean)(e.NewValue);
+                view.ProgressBar.IsIndeterminate = (Boolean)(e.NewValue);
             }
         }
 
         public static void PercentageChanged(DependencyObject d, DependencyPropertyChangedEventArgs e)
         {
-            PleaseWaitView statusBarItem = d as PleaseWaitView;
-            if (statusBarItem != null)
+            PleaseWaitView view = d as PleaseWaitView;
+            if (view != null)
             {
-                statusBarItem.ProgressBar.Value = (Int32)e.NewValue;
+                view.ProgressBar.Value = (Int32)e.NewValue;
             }
         }
 

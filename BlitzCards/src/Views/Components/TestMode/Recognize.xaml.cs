@@ -76,8 +76,7 @@ namespace BlitzCards.Views.Components.TestMode
                 // Any result from 0 to 299999 is reduced to 0, 1 or 2. For example, if slot 1 is
                 // taken and 300001 % 3 would give 1 again, the loop draws again until it gets 0 or
                 // 2.
-                int iTestRandom = rng.Next(0, 300000) % 3;
-                iResult = iTestRandom;
+                iResult = rng.Next(0, 300000) % 3;
             }
             while(randomPlace.Contains(iResult));
 
@@ -167,7 +166,7 @@ namespace BlitzCards.Views.Components.TestMode
             }
         }
 
-        private void audioButton_Click(object sneder, RoutedEventArgs e)
+        private void audioButton_Click(object sender, RoutedEventArgs e)
         {
             if (Preferences.IsAudioEnabled)
                 PlayAudio();

@@ -59,7 +59,7 @@ namespace BlitzCards.Views.Components.TestMode
             WriteBox.Focus();
         }
 
-        private void audioButton_Click(object sneder, RoutedEventArgs e)
+        private void audioButton_Click(object sender, RoutedEventArgs e)
         {
             if (Preferences.IsAudioEnabled)
                 PlayAudio();
@@ -144,9 +144,7 @@ namespace BlitzCards.Views.Components.TestMode
         {
             var converter = new XamlTextConverter();
             // Puts the expected answer, as plain text, into the box.
-            var convertedString = ((string) converter.Convert(
-                                                              LeftCard.Back, typeof (string), null, null));
-            WriteBox.Text = convertedString;
+            WriteBox.Text = (string)converter.Convert(LeftCard.Back, typeof(string), null, null);
         }
     }
 }

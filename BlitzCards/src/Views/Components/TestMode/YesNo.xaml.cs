@@ -68,7 +68,7 @@ namespace BlitzCards.Views.Components.TestMode
             }
         }
 
-        private void audioButton_Click(object sneder, RoutedEventArgs e)
+        private void audioButton_Click(object sender, RoutedEventArgs e)
         {
             if (Preferences.IsAudioEnabled)
             {
