@@ -55,40 +55,40 @@ namespace BlitzFramework.Behaviours
 
         private static void SetColumnWidths(ListView listView)
         {
-            var fixedColumns = listView.Tag as List<GridViewColumn>;
-            var colWidths = 0.0;
+            var stretchedColumns = listView.Tag as List<GridViewColumn>;
+            var fixedColumnsWidth = 0.0;
 
             var gv = listView.View as GridView;
             if (gv == null)
                 return;
 
-            if (fixedColumns == null)
+            if (stretchedColumns == null)
             {
-                fixedColumns = new List<GridViewColumn>();
+                stretchedColumns = new List<GridViewColumn>();
                 foreach (var col in gv.Columns)
                 {
                     if (!(col.Width >= 0))
-                        fixedColumns.Add(col);
+                        stretchedColumns.Add(col);
                     else
-                        colWidths += col.ActualWidth;
+                        fixedColumnsWidth += col.ActualWidth;
                 }
             }
             else
             {
                 foreach (var col in gv.Columns)
                 {
-                    if (!fixedColumns.Contains(col))
-                        colWidths += col.ActualWidth;
+                    if (!stretchedColumns.Contains(col))
+                        fixedColumnsWidth += col.ActualWidth;
                 }
             }
 
-            foreach (var col in fixedColumns)
+            foreach (var col in stretchedColumns)
             {
-                var width = (listView.ActualWidth - colWidths) / fixedColumns.Count;
+                var width = (listView.ActualWidth - fixedColumnsWidth) / stretchedColumns.Count;
                 if (width >= 0)
                     col.Width = width - 10;
             }
-            listView.Tag = fixedColumns;
+            listView.Tag = stretchedColumns;
         }
     }
 }

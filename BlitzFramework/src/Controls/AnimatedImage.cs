@@ -94,8 +94,7 @@ namespace BlitzFramework.Controls
 
             if (bmp == null)
             {
-                var newValue = aEventArgs.NewValue as ImageSource;
-                base.Source = newValue;
+                base.Source = aEventArgs.NewValue as ImageSource;
                 return;
             }
 
@@ -265,8 +264,8 @@ namespace BlitzFramework.Controls
             if (animatedImage == null || !animatedImage.IsAnimationWorking)
                 return;
 
-            var newFrameIdex = (int)aEventArgs.NewValue;
-            ((Image)animatedImage).Source = animatedImage.ConvertedFrames[newFrameIdex];
+            var newFrameIndex = (int)aEventArgs.NewValue;
+            ((Image)animatedImage).Source = animatedImage.ConvertedFrames[newFrameIndex];
             animatedImage.InvalidateVisual();
         }
 

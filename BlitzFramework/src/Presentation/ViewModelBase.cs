@@ -8,8 +8,7 @@ namespace BlitzFramework.Presentation {
             PropertyChangedEventHandler handler = PropertyChanged;
 
             if(handler != null) {
-                PropertyChangedEventArgs e = new PropertyChangedEventArgs(propertyName);
-                handler(this, e);
+                handler(this, new PropertyChangedEventArgs(propertyName));
             }
         }
     }

@@ -13,18 +13,18 @@ namespace BlitzFramework.FrameworkElements.Thumbs {
 
         public MoveThumb() {
             DragDelta += new DragDeltaEventHandler(MoveThumb_DragDelta);
-            DragCompleted += new DragCompletedEventHandler(Border_DragEnter);
+            DragCompleted += new DragCompletedEventHandler(MoveThumb_DragCompleted);
         }
 
         public void addParent(Canvas c) {
             parent = c;
         }
 
-        public void addHits(string key, FrameworkElement grid) {
-            hitlist.Add(key, grid);
+        public void addHits(string key, FrameworkElement target) {
+            hitlist.Add(key, target);
         }
 
-        void Border_DragEnter(object sender, DragCompletedEventArgs e) {
+        void MoveThumb_DragCompleted(object sender, DragCompletedEventArgs e) {
             for(int i = 0; i < hitlist.Count; i++) {
                 Point mouse = Mouse.GetPosition(parent);
                 double left = Canvas.GetLeft(hitlist.Values[i]);
